@@ -64,10 +64,9 @@ public class SpeedUpPanel : BasePanel
 
     private string secToStr(float sec)
     {
-        // Seconds are not zero-padded: 125 s becomes "2:5".
         var m = (int)(sec / 60);
         var s = (int)(sec % 60);
-        return $"{m}:{s}";
+        return $"{m}:{s:00}";
     }
 
     void Update()

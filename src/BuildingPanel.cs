@@ -1,0 +1,97 @@
+using System;
+using UnityEngine;
+
+public class BuildingPanel : BasePanel
+{
+    public static BuildingPanel instance;
+    public int continueFreeBuildingRate = 30;
+    public GameObject itemPrefab;
+    public Transform itemContainer;
+    Building pending;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    public override void Show()
+    {
+        base.Show();
+        for (int i = itemContainer.childCount - 1; i >= 0; i--)
+            Destroy(itemContainer.GetChild(i).gameObject);
+        BuildingConfig c = CityManager.Instance.buildingConfig;
+        foreach (var list in new[] { c.buildConfigs, c.ornamentConfigs, c.buffConfigs })
+            foreach (var config in list)
+                Instantiate(itemPrefab, itemContainer).GetComponent<UIBuildingItem>().Init(config);
+    }
+
+    public override void OnHide()
+    {
+        UICity.instance.ShowMainMenu();
+        UICity.instance.ShowBuffPanel();
+    }
+
+    bool UsesItems(BuildingBuildConfig c)
+    {
+        return c.buildConsume != null && c.buildConsume.Count > 0;
+    }
+
+    bool CanPay(BuildingBuildConfig c)
+    {
+        if (UsesItems(c)) return c.buildConsume.TrueForAll(m => Var.getItemCount(m.itemId) >= m.count);
+        return Var.getCurrency(c.currencyType) >= c.CurrentPrice;
+    }
+
+    public void OnBuildItemClick(BuildingBuildConfig config, bool free, Action<bool> callback)
+    {
+        if (pending != null || !config.Unlocked || config.buildingType == BuildingType.Buff && config.IsMaxBuildCount) return;
+        if (!free && !CanPay(config))
+        {
+            UICity.instance.ShowTips("建造需要 " + config.GetBuildConsumeDesc(), !UsesItems(config));
+            return;
+        }
+        CityManager cm = CityManager.Instance;
+        TileMapManager map = cm.mapContainer;
+        Vector3 p = cm.mainCam.transform.position;
+        Node center = map.nodes[Mathf.Clamp(Mathf.RoundToInt(p.x), 0, map.width - 1), Mathf.Clamp(Mathf.RoundToInt(p.z), 0, map.height - 1)];
+        Node node = map.GetSuitableNodeAroundTargetNode(center, config.hSize, config.vSize, null);
+        if (node == null)
+        {
+            UICity.instance.ShowTips("没有足够的空地，请先扩建！");
+            return;
+        }
+        BuildingData d = new BuildingData { buildingId = config.buildingId, hSize = config.hSize, vSize = config.vSize, renderReverse = config.renderReverse == 1, tmpData = true };
+        d.SetNode(node);
+        cm.cityData.buildingDatas.Add(d);
+        Building b = pending = cm.CreateBuilding(config, d);
+        map.SetNodeAndNeighborUsed(node, d.hSize, d.vSize, true);
+        UICity.instance.ShowPopConfirmBuildPanel(b, ok =>
+        {
+            pending = null;
+            if (!ok || !free && !CanPay(config))
+            {
+                map.RemoveBuilding(b);
+                if (callback != null) callback(false);
+                return;
+            }
+            if (!free)
+            {
+                if (UsesItems(config))
+                    foreach (var m in config.buildConsume) Var.ReduceItemCount(m.itemId, m.count);
+                else
+                    Var.ReduceItemCount(config.currencyType == ItemType.DIAMOND ? ConstGameData.DIAMOND_ITEM_ID : ConstGameData.COIN_ITEM_ID, config.CurrentPrice);
+            }
+            config.NewBuilding();
+            d.tmpData = false;
+            map.SetNodeAndNeighborUsed(d.startNode, d.hSize, d.vSize, true);
+            if (config.buildingType == BuildingType.Building)
+                UIBuildingProgressManager.Instace.AddProgressWidget(b);
+            cm.cityData.SaveData();
+            UICity.instance.DispantchBuildingConstruct(true);
+            UICity.instance.ShowTips(config.buildingName + " 建造完成！");
+            if (callback != null) callback(true);
+            if (GuideManager.Instance.currentGuideIndex == GlobalGuideIndex.建造完成)
+                GuideManager.Instance.HideGuide();
+        });
+    }
+}

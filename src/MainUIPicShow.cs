@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MainUIPicShow : MonoBehaviour
+{
+    public int currentIndex = 0;
+}
