@@ -44,7 +44,7 @@ public class BuildingPanel : BasePanel
 
     public void OnBuildItemClick(BuildingBuildConfig config, bool free, Action<bool> callback)
     {
-        if (pending != null || !config.Unlocked || config.buildingType == BuildingType.Buff && config.IsMaxBuildCount) return;
+        if (pending != null) return;
         if (!free && !CanPay(config))
         {
             UICity.instance.ShowTips("建造需要 " + config.GetBuildConsumeDesc(), !UsesItems(config));

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,7 +8,10 @@ public class UnlockBuildingTip : MonoBehaviour
 
     public void Show(int blueprintId)
     {
-        tipText.text = "解锁新建筑：" + ItemManager.Instance.GetItem(blueprintId).itemName.Replace("图纸", "") + "，快去家园建造吧！";
+        var config = new BuildingConfig();
+        config.LoadConfig();
+        var building = Array.Find(config.buildConfigs, c => c.bluePrintId == blueprintId) ?? Array.Find(config.buffConfigs, c => c.bluePrintId == blueprintId);
+        tipText.text = "解锁新建筑：" + building.buildingName + "，快去家园建造吧！";
         Debug.Log(tipText.text);
         gameObject.SetActive(true);
     }

@@ -1,0 +1,335 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Level 1 won, Next, then the city: 100 coins, blueprint 101, one 木材; builds stay paid (no free rebuild).
+public abstract class CityPlay : Play
+{
+    protected static CityData Data => CityManager.Instance.cityData;
+    protected static UICity Ui => UICity.instance;
+    protected static float Coins => Var.getCurrency(ItemType.COIN);
+    protected static float Rate => SpeedUpManager.instance.speedUpRateValue;
+    protected static string RateText => Find<CoinAddRateBinding>().coinAddRateText.text;
+    protected static Node N(int h, int v) => TileMapManager.Instance.nodes[h, v];
+    protected static Building Built(int i = 0) => Data.buildingDatas[i].target;
+    protected static void Give(int id, float n) => Var.addItemCount(id, n, default);
+
+    protected void City()
+    {
+        WinLevel();
+        Do("call GameplayController didSelectLevelCompletedNext");
+        ToCity();
+        Ui.buildGroup.continueFreeBuildingRate = -1;
+    }
+
+    protected void House() => Do("call MainPanel OnBuildClick", "call UIBuildingItem OnItemClick", "call PopConfirmBuildMenu OnOkClick");
+
+    protected static string Tap(Vector3 world)
+    {
+        var p = CityManager.Instance.mainCam.WorldToScreenPoint(world);
+        return $"tap {(int)p.x} {(int)p.y}";
+    }
+
+    protected void Rotate() => Do(Tap(Built().transform.position), "call PopBuildingItemPanel OnRotateClick");
+}
+
+public class CityTests : CityPlay
+{
+    [Fact]
+    public void CityReopensWithBuildingsTilesMenusAndSpeedUp()
+    {
+        City(); House();
+        Give(2, 5);
+        Do("call BuildingPanel Hide", "call MainPanel OnSpeedUpClick", "call SpeedUpPanel OnDiamond", "call UICity OnBackMenuClick", "wait 1");
+        ToCity();
+        Assert.Equal(1001, Built().data.buildingId);
+        Assert.Equal(1, CityManager.Instance.GetConfig(1001).buildedNum);
+        Assert.True(N(4, 4).used && N(4, 4).targetBuilding == Built());
+        Assert.True(N(0, 0).locked && N(0, 0).tile.unlock.activeSelf && !N(2, 5).locked);
+        Assert.False(Ui.offlinePanel.gameObject.activeSelf);
+        Assert.True(Ui.mainMenu.gameObject.activeSelf && Ui.buffPanel.gameObject.activeSelf);
+        Assert.Equal(10, Rate);
+    }
+
+    [Fact]
+    public void BuildListsPaysRotatesCancelsAndOffersTheNext()
+    {
+        City();
+        Do("call MainPanel OnBuildClick");
+        Assert.False(Ui.mainMenu.gameObject.activeSelf);
+        var items = Object.FindObjectsOfType<UIBuildingItem>();
+        Assert.Equal(new[] { "50", "通过2关解锁", "20", "通过3关解锁" }, items.Select(i => i.price.text));
+        Assert.True(items[1].lockImg.gameObject.activeSelf);
+        Do("call UIBuildingItem OnItemClick", "call PopConfirmBuildMenu OnRotateClick");
+        Assert.True(Data.buildingDatas[0].tmpData && Data.buildingDatas[0].rotated && N(4, 4).tile.selectedObj.activeSelf);
+        Do("call PopConfirmBuildMenu OnCancelClick");
+        Assert.Empty(Data.buildingDatas);
+        Assert.False(N(4, 4).used || N(4, 4).tile.selectedObj.activeSelf);
+        Do("call UIBuildingItem OnItemClick", "call PopConfirmBuildMenu OnOkClick");
+        Assert.Equal(50, Coins);
+        Assert.Equal("0.33/秒", RateText);
+        Do("call UIBuildingItem OnItemClick");
+        Assert.True(Shown("建造需要 金币x55") && Ui.tipItem.videoBtn.activeSelf);
+        Give(1, 100);
+        BuildingPanel.instance.continueFreeBuildingRate = 100;
+        Do("call UIBuildingItem OnItemClick", "call PopConfirmBuildMenu OnOkClick");
+        Assert.True(Data.buildingDatas[2].tmpData);
+        var c = Coins;
+        Do("call PopConfirmBuildMenu OnOkClick");
+        Assert.False(Data.buildingDatas[2].tmpData);
+        Assert.True(Coins >= c);
+        Assert.Contains("[ad] video FreeBuilding", output.ToString());
+    }
+
+    [Fact]
+    public void HouseEarnsACoinEachCycle()
+    {
+        City(); House();
+        Do("wait 3");
+        Assert.Equal(51, Coins);
+        Assert.True(Shown("+1"));
+        Assert.InRange(Find<UIBuildingProgress>().slider.value, 0.1f, 0.3f);
+    }
+
+    [Fact]
+    public void UpgradePaysRaisesLevelGoesFreeAndMaxes()
+    {
+        City(); House();
+        Do("call BuildingPanel Hide", "call MainPanel OnUpgradeClick");
+        var u = Find<UIUpgradeItem>();
+        Assert.Equal(new[] { "等级:1", "30", "0.33/秒" }, new[] { u.level.text, u.price.text, u.cycleCount.text });
+        Assert.Equal(new[] { true, false, false }, u.starGroup.stars.Select(s => s.activeSelf));
+        Give(1, -30);
+        Do("call UIUpgradeItem OnUpgradeClick");
+        Assert.True(Shown("金币不足!") && Ui.tipItem.videoBtn.activeSelf);
+        Assert.Equal(1, Built().data.level);
+        Give(1, 30);
+        u.freeUpgradeClickCount = 1;
+        Do("call UIUpgradeItem OnUpgradeClick");
+        Assert.Equal(2, Built().data.level);
+        Assert.Equal(20, Coins);
+        Give(1, 80);
+        Assert.True(u.freeUpgradeGroup.activeSelf);
+        Do("call UIUpgradeItem OnUpgradeClick");
+        Assert.Equal(3, Built().data.level);
+        Assert.True(Coins >= 100);
+        Assert.Equal("已满级", u.price.text);
+    }
+
+    [Fact]
+    public void TappedBuildingOffersUpgradeRotateAndRemove()
+    {
+        City(); House();
+        var b = Built();
+        Do("call BuildingPanel Hide", Tap(b.transform.position), "call PopBuildingItemPanel OnUpgradeClick");
+        Assert.True(Ui.upgradeGroup.gameObject.activeSelf);
+        Rotate();
+        Assert.True(b.data.rotated);
+        Assert.False(Ui.popBuildItemMenu.gameObject.activeSelf);
+        Do(Tap(b.transform.position), "call PopBuildingItemPanel OnDetroyClick");
+        Assert.Empty(Data.buildingDatas);
+        Assert.False(N(4, 4).used);
+        Assert.Equal(50, CityManager.Instance.GetConfig(1001).CurrentPrice);
+    }
+
+    [Fact]
+    public void LandUnlocksRingByRingAfterMaxLevelAndConsumeChecks()
+    {
+        City();
+        var corner = Tap(N(0, 0).GetNodePosition());
+        Do(corner);
+        Assert.True(Shown("是否消耗 木材x1 解锁一块新区域？"));
+        Do("call ConfirmPanel OnOkClick");
+        Assert.Equal(0, Var.getItemCount(201));
+        Assert.Equal(1, Var.GetMapUnlockCount());
+        Assert.True(!N(1, 1).locked && N(0, 0).locked && Shown("成功解锁新区域！"));
+        Do(corner);
+        Assert.True(Shown("解锁新区域需要通过关卡3"));
+        Var.LevelUp();
+        Do(corner);
+        Assert.True(Shown("解锁该区域需要 石材x2！"));
+        TileMapManager.Instance.UnlockNewTiles();
+        Assert.Equal(1, Var.GetMapUnlockCount());
+        Give(202, 2);
+        Do(corner, "call ConfirmPanel OnOkClick");
+        Assert.True(!N(0, 0).locked && Var.getItemCount(202) == 0);
+        Do("call UICity OnUnlockTileClick");
+        Assert.True(Shown("已经扩建到最大啦！"));
+    }
+
+    [Fact]
+    public void SpeedUpByDiamondsCountsDownMinSecAndEnds()
+    {
+        City(); House();
+        var sp = Ui.speedupPanel;
+        Do("call BuildingPanel Hide", "call MainPanel OnSpeedUpClick", "call SpeedUpPanel OnDiamond");
+        Assert.True(sp.BuyGroup.activeSelf && Rate == 1);
+        Give(2, 5);
+        Do("call SpeedUpPanel OnDiamond");
+        Assert.Equal(0, Var.getCurrency(ItemType.DIAMOND));
+        Assert.False(sp.BuyGroup.activeSelf);
+        Assert.Equal("0:59", sp.progressSeconds.text);
+        Assert.Equal("3.33/秒", RateText);
+        Do("wait 52");
+        Assert.Equal("0:07", sp.progressSeconds.text);
+        Do("wait 8");
+        Assert.True(sp.BuyGroup.activeSelf && Rate == 1);
+        Assert.Equal("0.33/秒", RateText);
+        Do("call SpeedUpPanel OnVideo");
+        Assert.Equal(10, Rate);
+    }
+
+    [Fact]
+    public void OfflineEarningsClaimedByVideoPayThreefold()
+    {
+        City(); House();
+        Do("call BuildingPanel Hide", "call UICity OnBackMenuClick", "wait 1");
+        var d = CityData.Load();
+        d.saveTime = DateTime.Now.AddSeconds(-300).Ticks;
+        PlayerPrefs.SetString("CityData", JsonUtility.ToJson(d));
+        ToCity();
+        var op = Ui.offlinePanel;
+        Assert.Equal("x100", op.CountText.text);
+        var c = Coins;
+        Do("call OfflinePanel OnAdClaimClick");
+        Assert.InRange(Coins - c, 300, 301);
+        Assert.True(Shown("额外获得：金币x200") && !op.gameObject.activeSelf);
+        Assert.Equal(5, Object.FindObjectsOfType<FlyCoin>().Length);
+    }
+
+    [Fact]
+    public void TipVideoGrantsAnHourOfIncome()
+    {
+        City(); House();
+        Do("call UIBuildingItem OnItemClick", "call CityTipsItem OnVideoClick");
+        var vr = Ui.videoRewardPanel;
+        Assert.Equal("x1200.00", vr.rewardTxt.text);
+        var c = Coins;
+        Do("call VideoRewardPanel OnVideoBtnClick");
+        Assert.InRange(Coins - c, 1200, 1201);
+        Assert.False(vr.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void MaterialPanelListsCountsAndGivesTheButtonBack()
+    {
+        City();
+        Give(202, 3);
+        Do("call MainPanel OnMaterialClick");
+        Assert.False(Ui.materialBtn.activeSelf);
+        Assert.Equal(new[] { "木材 x1", "石材 x3", "小屋图纸 x1", "面包店图纸 x0", "风车图纸 x0" },
+            Object.FindObjectsOfType<UIRewardItem>().Select(i => i.name + " " + i.count.text));
+        Do("call MaterialPanel OnCloseBtnClick");
+        Assert.True(Ui.materialBtn.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<UIRewardItem>());
+    }
+
+    [Fact]
+    public void CoinRateLabelFollowsUpgradeAndRemove()
+    {
+        City();
+        Assert.Equal("0.00/秒", RateText);
+        House();
+        Do("call BuildingPanel Hide", "call MainPanel OnUpgradeClick", "call UIUpgradeItem OnUpgradeClick");
+        Assert.Equal("0.67/秒", RateText);
+        Ui.RemoveBuilding(Built());
+        Do("wait 0.1");
+        Assert.Equal("0.00/秒", RateText);
+    }
+
+    [Fact]
+    public void CityIsSavedBySKeyBackMenuPaintAndQuit()
+    {
+        City(); House();
+        Do("call BuildingPanel Hide");
+        Rotate();
+        Do("key S");
+        Assert.True(CityData.Load().buildingDatas[0].rotated);
+        Rotate();
+        Do("call UICity OnBackMenuClick", "wait 1");
+        Assert.False(CityData.Load().buildingDatas[0].rotated);
+        Assert.True(Find<UIMenu>().cityBtnGroup.activeSelf);
+        ToCity();
+        Rotate();
+        Do("call MainPanel OnPaintClick", "wait 1");
+        Assert.True(CityData.Load().buildingDatas[0].rotated);
+        Assert.True(Shown("关卡 2"));
+        Do("call UIGameplay OnBackMenuClick", "wait 1");
+        ToCity();
+        Assert.False(Ui.offlinePanel.gameObject.activeSelf);
+        Rotate();
+        Do("quit");
+        Assert.False(CityData.Load().buildingDatas[0].rotated);
+    }
+
+    [Fact]
+    public void TablesGiveItemsLevelsRowsPricesAndTexts()
+    {
+        Assert.Equal("石材", ItemManager.Instance.GetItem(202).itemName);
+        Assert.Null(ItemManager.Instance.GetItem(999));
+        var c = new BuildingConfig();
+        c.LoadConfig();
+        Assert.Equal(3, c.GetBuildingConfigById(1002).maxLevel);
+        Assert.Equal(250, c.GetUpgradeConfigByIdAndLevel(1002, 2).costPrice);
+        Assert.Equal(3, c.GetUpgradeConfigByIdAndLevel(1002, 9).level);
+        Assert.Null(c.GetUpgradeConfigByIdAndLevel(3001, 1));
+        var house = c.GetBuildingConfigById(1001);
+        house.buildedNum = 2;
+        Assert.Equal(60.5f, house.CurrentPrice, 3);
+        Assert.Equal("金币x20", c.GetOrnamentConfigById(2001).GetBuildConsumeDesc());
+        var mill = c.GetBuffConfigById(3001);
+        Assert.Equal("木材x2、石材x1", mill.GetBuildConsumeDesc());
+        Assert.Equal("木材x2\r\n石材x1", mill.GetBuffBuildConsumeDesc(true));
+        Assert.Equal(new[] { 1, 2 }, FileUtils.DeSerialXML<int[]>("<!DOCTYPE x><ArrayOfInt><int>1</int><int>2</int></ArrayOfInt>"));
+    }
+
+    [Fact]
+    public void WidgetsSwitchStatesScaleFlyAndCutTheHole()
+    {
+        City();
+        CoinsFlyManager.StartPlayFly(2);
+        Do("wait 0.5");
+        Assert.Equal(2, Object.FindObjectsOfType<FlyCoin>().Count(f => f.renderObj.activeSelf));
+        Do("wait 3");
+        Assert.Empty(Object.FindObjectsOfType<FlyCoin>());
+        var root = new GameObject("w");
+        root.SetActive(false);
+        GameObject Kid() { var g = new GameObject("k"); g.transform.SetParent(root.transform); return g; }
+        var (a, b, k) = (Kid(), Kid(), Kid());
+        var t = root.AddComponent<ToggleButtonHelper>();
+        (t.activeToggle, t.inactiveToggle) = (a, b);
+        var s = root.AddComponent<StarScript>();
+        (s.activeState, s.inactiveState) = (b, a);
+        var r = root.AddComponent<RandomTileStyle>();
+        r.styles = new[] { Kid(), Kid(), Kid() };
+        var sc = root.AddComponent<ScaleLoopAni>();
+        (sc.scaleCurveX, sc.scaleCurveY) = (new AnimationCurve(new Keyframe(0, 1)), new AnimationCurve());
+        k.AddComponent<StartPositionHelper>().board = b;
+        b.transform.localScale = new Vector3(4, 1, 4);
+        k.transform.localPosition = new Vector3(0.5f, 0, 0.5f);
+        root.SetActive(true);
+        Assert.Single(r.styles, g => g.activeSelf);
+        t.setActiveState(true);
+        Assert.True(a.activeSelf && !b.activeSelf);
+        s.refreshState(true);
+        Assert.True(b.activeSelf && !a.activeSelf);
+        Engine.Step();
+        Assert.Equal(new Vector3(1.2f, 1, 1), root.transform.localScale);
+        Assert.Equal(new Vector3(0.5f, 0, 0.5f), k.transform.localPosition);
+
+        var hole = new GameObject("hole").AddComponent<Hole>();
+        hole.rectTransform.sizeDelta = new Vector2(100, 100);
+        Assert.False(hole.IsRaycastLocationValid(new Vector2(540, 960), null));
+        Assert.True(hole.IsRaycastLocationValid(new Vector2(0, 0), null));
+        hole.enabled = false;
+        Assert.True(hole.IsRaycastLocationValid(new Vector2(540, 960), null));
+        hole.enabled = true;
+        hole.gameObject.AddComponent<Canvas>();
+        var img = new GameObject("img").AddComponent<HoleImage>();
+        img.transform.SetParent(hole.transform);
+        var m = img.GetModifiedMaterial(new Material());
+        Assert.True(m.stencilID == 1 && m.compareFunction == UnityEngine.Rendering.CompareFunction.NotEqual);
+    }
+}

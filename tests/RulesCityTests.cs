@@ -1,0 +1,98 @@
+using System;
+using Xunit;
+
+public class RulesCityTests : CityPlay
+{
+    [Fact]
+    public void UpgradeStateIsMaxBeforeCostAndUpgradeRefusesBoth()
+    {
+        City(); House();
+        var d = Built().data;
+        Assert.Equal(BuildingUpgradeSate.OK, d.upgradeState);
+        Give(1, -Coins);
+        Assert.Equal(BuildingUpgradeSate.CURRENCY_NOT_ENOUGH, d.upgradeState);
+        Assert.False(d.Upgrade());
+        Assert.Equal(1, d.level);
+        d.level = 3;
+        Assert.Equal(BuildingUpgradeSate.MAX_LEVLE, d.upgradeState);
+        Give(1, 1000);
+        Assert.False(d.Upgrade());
+        Assert.Equal(1000, Coins);
+    }
+
+    [Fact]
+    public void FootprintsKeepToOpenFreeNodesAndRotationSwapsThem()
+    {
+        City(); House();
+        var map = TileMapManager.Instance;
+        var house = Built();
+        Assert.Equal(N(4, 4), map.GetSuitableNodeAroundTargetNode(N(4, 4), 1, 1, house));
+        Assert.Equal(N(3, 4), map.GetSuitableNodeAroundTargetNode(N(4, 4), 1, 1, null));
+        Assert.Equal(N(4, 5), map.GetSuitableNodeAroundTargetNode(N(5, 5), 2, 1, null));
+        Assert.Null(map.GetSuitableNodeAroundTargetNode(N(4, 4), 5, 1, null));
+        Give(102, 1); Give(1, 150);
+        Do("call UIBuildingItem#1 OnItemClick", "call PopConfirmBuildMenu OnOkClick");
+        var bakery = Built(1);
+        Assert.True(N(4, 3).targetBuilding == bakery && N(5, 3).targetBuilding == bakery);
+        Ui.RotateBuilding(bakery);
+        Assert.Equal(N(3, 3), bakery.data.startNode);
+        Assert.Equal((1, 2, true), (bakery.data.hSize, bakery.data.vSize, bakery.data.rotated));
+        Assert.True(N(3, 4).targetBuilding == bakery && !N(4, 3).used && !N(5, 3).used);
+        Var.AddMapUnlockCount(); Var.AddMapUnlockCount();
+        map.RefreshTile();
+        Assert.Equal(N(6, 6), map.GetSuitableNodeAroundTargetNode(N(7, 7), 2, 2, null));
+    }
+
+    [Fact]
+    public void OfflineAndResumedSpeedUpPayCoinRateTimesSeconds()
+    {
+        City();
+        Assert.Null(OfflineManager.Instance.GetItemClaims());
+        House();
+        Data.saveTime = DateTime.Now.AddSeconds(-600).Ticks;
+        Assert.Equal(200, OfflineManager.Instance.GetItemClaims()[0].count);
+        var sm = SpeedUpManager.instance;
+        var now = DateTime.Now;
+        void Times(int leave, int end)
+        {
+            UnityEngine.PlayerPrefs.SetString("leaveSpeedFromTime", now.AddSeconds(leave).ToString());
+            UnityEngine.PlayerPrefs.SetString("speedEndTime", now.AddSeconds(end).ToString());
+        }
+        Times(-100, -40);
+        var c = Coins;
+        sm.TryResumeSpeedUp();
+        Assert.InRange(Coins - c, 199.9f, 200.1f);
+        Assert.Equal(1, Rate);
+        Times(-100, 125);
+        c = Coins;
+        sm.TryResumeSpeedUp();
+        Assert.InRange(Coins - c, 333, 340);
+        Assert.Equal(10, Rate);
+        Do("call BuildingPanel Hide", "call MainPanel OnSpeedUpClick");
+        Assert.Matches(@"^2:0\d$", Ui.speedupPanel.progressSeconds.text);
+        Times(130, 125);
+        c = Coins;
+        sm.TryResumeSpeedUp();
+        Assert.Equal(c, Coins);
+    }
+
+    [Fact]
+    public void BuffBuildingTakesMaterialsOnceAndRaisesIncome()
+    {
+        City(); House();
+        const string mill = "call UIBuildingItem#3 OnItemClick";
+        Give(103, 1);
+        Do(mill);
+        Assert.True(Shown("建造需要 木材x2、石材x1") && !Ui.tipItem.videoBtn.activeSelf);
+        Give(201, 1); Give(202, 1);
+        Do(mill, "call PopConfirmBuildMenu OnOkClick");
+        Assert.Equal(0, Var.getItemCount(201) + Var.getItemCount(202));
+        Give(201, 2); Give(202, 1);
+        Do(mill);
+        Assert.Equal(2, Data.buildingDatas.Count);
+        Assert.Equal(1.2f, Data.GetBuildingBuffAdded(), 3);
+        Assert.Equal(0.4f, Data.GetBuildingCoinAdd(), 3);
+        Do("call BuildingPanel Hide");
+        Assert.True(Shown("收益加成 x1.2"));
+    }
+}
