@@ -19,16 +19,20 @@ public static class GameplayScene
 
         var menu = Kit.Add<UIMenu>("UIMenu", ui);
         menu.playBtnGroup = Kit.Go("playBtnGroup", menu.transform);
-        Click(Kit.Btn("Play", menu.playBtnGroup.transform, menu.OnPlayClick), "开始游戏");
+        Titled(Kit.Btn("Play", menu.playBtnGroup.transform, menu.OnPlayClick), "开始游戏");
         menu.cityBtnGroup = Kit.Go("cityBtnGroup", menu.transform);
-        Click(Kit.Btn("City", menu.cityBtnGroup.transform, menu.OnCityClick), "我的家园");
+        Titled(Kit.Btn("City", menu.cityBtnGroup.transform, menu.OnCityClick), "我的家园");
         menu.pictureShow = Kit.Add<MainUIPicShow>("pictureShow", menu.transform);
         menu.unlockBuildingTip = Kit.Wire(Kit.Add<UnlockBuildingTip>("unlockBuildingTip", menu.transform, false));
-        Click(Kit.Wire(menu).settings);
+        Kit.Wire(menu).settings.gameObject.AddComponent<ButtonAudio>();
+        Kit.Wire(Kit.Add<ToggleButtonHelper>("soundToggle", menu.settings.transform));
+        var pulse = menu.playBtnGroup.AddComponent<ScaleLoopAni>();
+        pulse.scaleCurveX = pulse.scaleCurveY = AnimationCurve.Linear(0, 0, 1, 1);
+        Kit.Add<HoleImage>("GuideMask", Kit.Add<Hole>("GuideHole", ui).transform);
 
         var gp = Kit.Add<UIGameplay>("UIGameplay", ui);
         gp.skipWallButton = Kit.Add<Button>("skipWallButton", gp.transform, false).gameObject;
-        gp.backBtn = Click(Kit.Btn("backBtn", gp.transform, gp.OnBackMenuClick), "返回").gameObject;
+        gp.backBtn = Titled(Kit.Btn("backBtn", gp.transform, gp.OnBackMenuClick), "返回").gameObject;
         gp.backBtn.SetActive(false);
         Kit.Wire(gp);
 
@@ -36,10 +40,10 @@ public static class GameplayScene
         var rg = Kit.Add<UIRewardGroup>("rewardGroup", lc.transform);
         rg.itemPrefab = Kit.Wire(Kit.Add<UIRewardItem>("UIRewardItem", Kit.Go("Prefabs", rg.transform, false).transform));
         lc.rewardGroup = Kit.Wire(rg);
-        lc.nextButton = Click(Kit.Btn("nextButton", lc.transform, gc.didSelectLevelCompletedNext), "下一关");
-        lc.videoBtn = Click(Kit.Btn("videoBtn", lc.transform, lc.OnVideoClaimClick)).gameObject;
+        lc.nextButton = Titled(Kit.Btn("nextButton", lc.transform, gc.didSelectLevelCompletedNext), "下一关");
+        lc.videoBtn = Kit.Btn("videoBtn", lc.transform, lc.OnVideoClaimClick).gameObject;
         lc.rewardMultiplyText = Kit.Label("rewardMultiplyText", lc.videoBtn.transform);
-        Kit.Wire(lc);
+        Kit.Wire(Kit.Add<StarScript>("star", Kit.Wire(lc).topRibbon.transform));
 
         gc.ui_Menu = menu;
         gc.ui_Gameplay = gp;
@@ -47,12 +51,12 @@ public static class GameplayScene
         gc.loadingPanel = Kit.Wire(Kit.Add<LoadingPanel>("LoadingPanel", ui, false));
         gc.tipText = Kit.Add<Text>("tipText", ui, false);
         Kit.Wire(gc);
+        Kit.Add<StartPositionHelper>("StartPosition", gc.tileContainer).board = gc.tileContainer.gameObject;
     }
 
-    static T Click<T>(T c, string text = null) where T : Component
+    static T Titled<T>(T c, string text) where T : Component
     {
-        c.gameObject.AddComponent<ButtonAudio>();
-        if (text != null) Kit.Label("Text", c.transform, text);
+        Kit.Label("Text", c.transform, text);
         return c;
     }
 }

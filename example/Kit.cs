@@ -31,6 +31,7 @@ public static class Kit
     public static Button Btn(string name, Transform parent, UnityAction onClick)
     {
         var button = Add<Button>(name, parent);
+        button.gameObject.AddComponent<ButtonAudio>();
         button.onClick.AddListener(onClick);
         return button;
     }

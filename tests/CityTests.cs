@@ -288,48 +288,33 @@ public class CityTests : CityPlay
     [Fact]
     public void WidgetsSwitchStatesScaleFlyAndCutTheHole()
     {
-        City();
+        var toggle = Find<ToggleButtonHelper>();
+        toggle.setActiveState(false);
+        Assert.True(toggle.inactiveToggle.activeSelf && !toggle.activeToggle.activeSelf);
+        var pulse = Find<ScaleLoopAni>();
+        (pulse.scaleCurveX, pulse.scaleCurveY) = (new AnimationCurve(new Keyframe(0, 1)), new AnimationCurve());
+        Engine.Step();
+        Assert.Equal(new Vector3(1.2f, 1, 1), pulse.transform.localScale);
+        Assert.Equal(Vector3.zero, Find<StartPositionHelper>().transform.localPosition);
+        var m = Find<HoleImage>().GetModifiedMaterial(new Material());
+        Assert.True(m.stencilID == 1 && m.compareFunction == UnityEngine.Rendering.CompareFunction.NotEqual);
+        var hole = Find<Hole>();
+        hole.rectTransform.sizeDelta = new Vector2(100, 100);
+        Assert.False(hole.IsRaycastLocationValid(new Vector2(540, 960), null));
+        Assert.True(hole.IsRaycastLocationValid(Vector2.zero, null));
+        hole.enabled = false;
+        Assert.True(hole.IsRaycastLocationValid(new Vector2(540, 960), null));
+        WinLevel();
+        var star = Find<StarScript>();
+        star.refreshState(false);
+        Assert.True(star.inactiveState.activeSelf && !star.activeState.activeSelf);
+        Do("call GameplayController didSelectLevelCompletedNext");
+        ToCity();
+        Assert.Single(N(4, 4).tile.normal.GetComponent<RandomTileStyle>().styles, g => g.activeSelf);
         CoinsFlyManager.StartPlayFly(2);
         Do("wait 0.5");
         Assert.Equal(2, Object.FindObjectsOfType<FlyCoin>().Count(f => f.renderObj.activeSelf));
         Do("wait 3");
         Assert.Empty(Object.FindObjectsOfType<FlyCoin>());
-        var root = new GameObject("w");
-        root.SetActive(false);
-        GameObject Kid() { var g = new GameObject("k"); g.transform.SetParent(root.transform); return g; }
-        var (a, b, k) = (Kid(), Kid(), Kid());
-        var t = root.AddComponent<ToggleButtonHelper>();
-        (t.activeToggle, t.inactiveToggle) = (a, b);
-        var s = root.AddComponent<StarScript>();
-        (s.activeState, s.inactiveState) = (b, a);
-        var r = root.AddComponent<RandomTileStyle>();
-        r.styles = new[] { Kid(), Kid(), Kid() };
-        var sc = root.AddComponent<ScaleLoopAni>();
-        (sc.scaleCurveX, sc.scaleCurveY) = (new AnimationCurve(new Keyframe(0, 1)), new AnimationCurve());
-        k.AddComponent<StartPositionHelper>().board = b;
-        b.transform.localScale = new Vector3(4, 1, 4);
-        k.transform.localPosition = new Vector3(0.5f, 0, 0.5f);
-        root.SetActive(true);
-        Assert.Single(r.styles, g => g.activeSelf);
-        t.setActiveState(true);
-        Assert.True(a.activeSelf && !b.activeSelf);
-        s.refreshState(true);
-        Assert.True(b.activeSelf && !a.activeSelf);
-        Engine.Step();
-        Assert.Equal(new Vector3(1.2f, 1, 1), root.transform.localScale);
-        Assert.Equal(new Vector3(0.5f, 0, 0.5f), k.transform.localPosition);
-
-        var hole = new GameObject("hole").AddComponent<Hole>();
-        hole.rectTransform.sizeDelta = new Vector2(100, 100);
-        Assert.False(hole.IsRaycastLocationValid(new Vector2(540, 960), null));
-        Assert.True(hole.IsRaycastLocationValid(new Vector2(0, 0), null));
-        hole.enabled = false;
-        Assert.True(hole.IsRaycastLocationValid(new Vector2(540, 960), null));
-        hole.enabled = true;
-        hole.gameObject.AddComponent<Canvas>();
-        var img = new GameObject("img").AddComponent<HoleImage>();
-        img.transform.SetParent(hole.transform);
-        var m = img.GetModifiedMaterial(new Material());
-        Assert.True(m.stencilID == 1 && m.compareFunction == UnityEngine.Rendering.CompareFunction.NotEqual);
     }
 }
