@@ -31,7 +31,7 @@ public static class GameplayScene
         Kit.Add<HoleImage>("GuideMask", Kit.Add<Hole>("GuideHole", ui).transform);
 
         var gp = Kit.Add<UIGameplay>("UIGameplay", ui);
-        gp.skipWallButton = Kit.Add<Button>("skipWallButton", gp.transform, false).gameObject;
+        gp.skipWallButton = Titled(Kit.Add<Button>("skipWallButton", gp.transform, false), "跳过").gameObject;
         gp.backBtn = Titled(Kit.Btn("backBtn", gp.transform, gp.OnBackMenuClick), "返回").gameObject;
         gp.backBtn.SetActive(false);
         Kit.Wire(gp);
