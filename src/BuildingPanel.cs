@@ -74,14 +74,15 @@ public class BuildingPanel : BasePanel
                 if (callback != null) callback(false);
                 return;
             }
+            float price = config.CurrentPrice;
+            config.NewBuilding();
             if (!free)
             {
                 if (UsesItems(config))
                     foreach (var m in config.buildConsume) Var.ReduceItemCount(m.itemId, m.count);
                 else
-                    Var.ReduceItemCount(config.currencyType == ItemType.DIAMOND ? ConstGameData.DIAMOND_ITEM_ID : ConstGameData.COIN_ITEM_ID, config.CurrentPrice);
+                    Var.ReduceItemCount(config.currencyType == ItemType.DIAMOND ? ConstGameData.DIAMOND_ITEM_ID : ConstGameData.COIN_ITEM_ID, price);
             }
-            config.NewBuilding();
             d.tmpData = false;
             map.SetNodeAndNeighborUsed(d.startNode, d.hSize, d.vSize, true);
             if (config.buildingType == BuildingType.Building)
