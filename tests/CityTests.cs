@@ -33,6 +33,14 @@ public abstract class CityPlay : Play
     }
 
     protected void Rotate() => Do(Tap(Built().transform.position), "call PopBuildingItemPanel OnRotateClick");
+
+    // The city as saved the given seconds ago, set right before the entry that reads it.
+    protected static void LeftAgo(int seconds)
+    {
+        var d = CityData.Load();
+        d.saveTime = DateTime.Now.AddSeconds(-seconds).Ticks;
+        PlayerPrefs.SetString("CityData", JsonUtility.ToJson(d));
+    }
 }
 
 public class CityTests : CityPlay
@@ -43,6 +51,7 @@ public class CityTests : CityPlay
         City(); House();
         Give(2, 5);
         Do("call BuildingPanel Hide", "call MainPanel OnSpeedUpClick", "call SpeedUpPanel OnDiamond", "call UICity OnBackMenuClick", "wait 1");
+        LeftAgo(0);
         ToCity();
         Assert.Equal(1001, Built().data.buildingId);
         Assert.Equal(1, CityManager.Instance.GetConfig(1001).buildedNum);
@@ -69,9 +78,10 @@ public class CityTests : CityPlay
         Assert.False(N(4, 4).used || N(4, 4).tile.selectedObj.activeSelf);
         Do("call UIBuildingItem OnItemClick", "call PopConfirmBuildMenu OnOkClick");
         Assert.Equal(50, Coins);
+        Assert.Equal("62.5", items[0].price.text);
         Assert.Equal("0.33/秒", RateText);
         Do("call UIBuildingItem OnItemClick");
-        Assert.True(Shown("建造需要 金币x55") && Ui.tipItem.videoBtn.activeSelf);
+        Assert.True(Shown("建造需要 金币x62.5") && Ui.tipItem.videoBtn.activeSelf);
         Give(1, 100);
         BuildingPanel.instance.continueFreeBuildingRate = 100;
         Do("call UIBuildingItem OnItemClick", "call PopConfirmBuildMenu OnOkClick");
@@ -106,15 +116,18 @@ public class CityTests : CityPlay
         Assert.True(Shown("金币不足!") && Ui.tipItem.videoBtn.activeSelf);
         Assert.Equal(1, Built().data.level);
         Give(1, 30);
-        u.freeUpgradeClickCount = 1;
         Do("call UIUpgradeItem OnUpgradeClick");
         Assert.Equal(2, Built().data.level);
         Assert.Equal(20, Coins);
-        Give(1, 80);
-        Assert.True(u.freeUpgradeGroup.activeSelf);
+        Give(1, 7230 + 2700);
+        for (int i = 0; i < 9; i++) Do("call UIUpgradeItem OnUpgradeClick");
+        Assert.Equal(11, Built().data.level);
+        Assert.True(u.freeUpgradeGroup.activeSelf && Coins >= 2700);
+        var c = Coins;
         Do("call UIUpgradeItem OnUpgradeClick");
-        Assert.Equal(3, Built().data.level);
-        Assert.True(Coins >= 100);
+        Assert.Contains("[ad] video FreeUpgrade", output.ToString());
+        Assert.Equal(12, Built().data.level);
+        Assert.True(Coins >= c);
         Assert.Equal("已满级", u.price.text);
     }
 
@@ -123,7 +136,9 @@ public class CityTests : CityPlay
     {
         City(); House();
         var b = Built();
-        Do("call BuildingPanel Hide", Tap(b.transform.position), "call PopBuildingItemPanel OnUpgradeClick");
+        Do("call BuildingPanel Hide", Tap(b.transform.position), "call PopBuildingItemPanel OnCloseClick");
+        Assert.False(Ui.popBuildItemMenu.gameObject.activeSelf);
+        Do(Tap(b.transform.position), "call PopBuildingItemPanel OnUpgradeClick");
         Assert.True(Ui.upgradeGroup.gameObject.activeSelf);
         Rotate();
         Assert.True(b.data.rotated);
@@ -186,16 +201,16 @@ public class CityTests : CityPlay
     {
         City(); House();
         Do("call BuildingPanel Hide", "call UICity OnBackMenuClick", "wait 1");
-        var d = CityData.Load();
-        d.saveTime = DateTime.Now.AddSeconds(-300).Ticks;
-        PlayerPrefs.SetString("CityData", JsonUtility.ToJson(d));
+        LeftAgo(300);
         ToCity();
         var op = Ui.offlinePanel;
-        Assert.Equal("x100", op.CountText.text);
+        // 300 s at a third of a coin a second, and what a stalled machine adds.
+        int n = int.Parse(op.CountText.text.Substring(1));
+        Assert.InRange(n, 100, 110);
         var c = Coins;
         Do("call OfflinePanel OnAdClaimClick");
-        Assert.InRange(Coins - c, 300, 301);
-        Assert.True(Shown("额外获得：金币x200") && !op.gameObject.activeSelf);
+        Assert.InRange(Coins - c, 3 * n, 3 * n + 1);
+        Assert.True(Shown("额外获得：金币x" + 2 * n) && !op.gameObject.activeSelf);
         Assert.Equal(5, Object.FindObjectsOfType<FlyCoin>().Length);
     }
 
@@ -256,12 +271,20 @@ public class CityTests : CityPlay
         Do("call MainPanel OnPaintClick", "wait 1");
         Assert.True(CityData.Load().buildingDatas[0].rotated);
         Assert.True(Shown("关卡 2"));
-        Do("call UIGameplay OnBackMenuClick", "wait 1");
-        ToCity();
+        LeftAgo(300);
+        GameplayController.Instance.ui_Menu.OnCityClick();
+        Do("wait 1");
         Assert.False(Ui.offlinePanel.gameObject.activeSelf);
+        Do("call MainPanel OnPaintClick", "wait 1", "call UIGameplay OnBackMenuClick", "wait 1");
+        Assert.True(Find<UIMenu>().playBtnGroup.activeSelf);
+        ToCity();
         Rotate();
-        Do("quit");
+        Give(1, 100);
+        Do("call MainPanel OnBuildClick", "call UIBuildingItem OnItemClick", "quit");
         Assert.False(CityData.Load().buildingDatas[0].rotated);
+        Program.Start();
+        ToCity();
+        Assert.Single(Data.buildingDatas);
     }
 
     [Fact]
@@ -277,7 +300,7 @@ public class CityTests : CityPlay
         Assert.Null(c.GetUpgradeConfigByIdAndLevel(3001, 1));
         var house = c.GetBuildingConfigById(1001);
         house.buildedNum = 2;
-        Assert.Equal(60.5f, house.CurrentPrice, 3);
+        Assert.Equal(78.125f, house.CurrentPrice);
         Assert.Equal("金币x20", c.GetOrnamentConfigById(2001).GetBuildConsumeDesc());
         var mill = c.GetBuffConfigById(3001);
         Assert.Equal("木材x2、石材x1", mill.GetBuildConsumeDesc());

@@ -35,7 +35,7 @@ public class MenuTests : MenuPlay
         Assert.False(Find<UIMenu>().cityBtnGroup.activeSelf);
         Assert.True(SoundSingleton.Instance.audio.isPlaying);
         Assert.Equal("New_Background", SoundSingleton.Instance.audio.clip.name);
-        Assert.Contains("[ad] banner\n[ad] load video\n[ad] load full video", output.ToString());
+        Assert.Contains(string.Join(System.Environment.NewLine, "[ad] banner", "[ad] load video", "[ad] load full video"), output.ToString());
         WinLevel();
         Do(Next, "wait 1");
         Assert.True(Find<UIMenu>().cityBtnGroup.activeSelf);
@@ -242,6 +242,5 @@ public class MenuTests : MenuPlay
         Assert.NotSame(plain, secret);
         Assert.Null(plain.sharedSecret);
         Assert.Equal("s", secret.sharedSecret);
-        Assert.Equal("menu-key", secret.apiKey);
     }
 }

@@ -15,7 +15,7 @@ public abstract class Play
 
     protected Play()
     {
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "game-tests.prefs"));
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".prefs"));
         for (int i = 0; i < 10; i++) Engine.Step();
         foreach (Transform t in Object.FindObjectsOfType(typeof(Transform))) if (t.parent == null) Object.Destroy(t.gameObject);
         Engine.Step();

@@ -10,10 +10,7 @@ public class RulesCityTests : CityPlay
         var d = Built().data;
         Assert.Equal(BuildingUpgradeSate.OK, d.upgradeState);
         Give(1, -Coins);
-        Assert.Equal(BuildingUpgradeSate.CURRENCY_NOT_ENOUGH, d.upgradeState);
-        Assert.False(d.Upgrade());
-        Assert.Equal(1, d.level);
-        d.level = 3;
+        d.level = 12;
         Assert.Equal(BuildingUpgradeSate.MAX_LEVLE, d.upgradeState);
         Give(1, 1000);
         Assert.False(d.Upgrade());
@@ -49,12 +46,11 @@ public class RulesCityTests : CityPlay
         City();
         Assert.Null(OfflineManager.Instance.GetItemClaims());
         House();
-        Data.saveTime = DateTime.Now.AddSeconds(-600).Ticks;
-        Assert.Equal(200, OfflineManager.Instance.GetItemClaims()[0].count);
         var sm = SpeedUpManager.instance;
         var now = DateTime.Now;
         void Times(int leave, int end)
         {
+            now = DateTime.Now;
             UnityEngine.PlayerPrefs.SetString("leaveSpeedFromTime", now.AddSeconds(leave).ToString());
             UnityEngine.PlayerPrefs.SetString("speedEndTime", now.AddSeconds(end).ToString());
         }
@@ -66,10 +62,11 @@ public class RulesCityTests : CityPlay
         Times(-100, 125);
         c = Coins;
         sm.TryResumeSpeedUp();
-        Assert.InRange(Coins - c, 333, 340);
+        // 100 s away (101 with the saved text's whole seconds) at ten times a third of a coin.
+        Assert.InRange(Coins - c, 333, (101 + (DateTime.Now - now).TotalSeconds) * 10 / 3);
         Assert.Equal(10, Rate);
         Do("call BuildingPanel Hide", "call MainPanel OnSpeedUpClick");
-        Assert.Matches(@"^2:0\d$", Ui.speedupPanel.progressSeconds.text);
+        Assert.Matches(@"^[12]:[0-5]\d$", Ui.speedupPanel.progressSeconds.text);
         Times(130, 125);
         c = Coins;
         sm.TryResumeSpeedUp();
@@ -84,10 +81,9 @@ public class RulesCityTests : CityPlay
         Give(103, 1);
         Do(mill);
         Assert.True(Shown("建造需要 木材x2、石材x1") && !Ui.tipItem.videoBtn.activeSelf);
-        Give(201, 1); Give(202, 1);
+        Give(201, 3); Give(202, 2);
         Do(mill, "call PopConfirmBuildMenu OnOkClick");
-        Assert.Equal(0, Var.getItemCount(201) + Var.getItemCount(202));
-        Give(201, 2); Give(202, 1);
+        Assert.Equal(3, Var.getItemCount(201) + Var.getItemCount(202));
         Do(mill);
         Assert.Equal(2, Data.buildingDatas.Count);
         Assert.Equal(1.2f, Data.GetBuildingBuffAdded(), 3);

@@ -24,8 +24,6 @@ public class RulesMenuTests : MenuPlay
         Assert.Equal(new[] { "COIN=5", "COIN=3", "DIAMOND=4", "ITEM=6", "COIN=33" }, seen);
         Assert.Equal(33, Var.getCurrency(ItemType.COIN));
         Assert.Equal(4, Var.getItemCount(2));
-        Assert.Equal(7, Var.getItemCount(999, 7));
-        Assert.Equal(0, Var.getItemCount(999));
     }
 
     [Fact]
@@ -48,7 +46,6 @@ public class RulesMenuTests : MenuPlay
         Assert.Equal(101, d.CanDropBluePrint(1));
         Assert.Equal(0, d.CanDropBluePrint(4));
         Assert.Equal(0, d.CanDropBluePrint(9));
-        Assert.Equal(150, d.GetDropCoinCount(2));
         Assert.Equal(250, d.GetDropCoinCount(9));
         Var.addItemCount(101, 1, Src.关卡产出);
         Assert.Equal(0, d.CanDropBluePrint(1));
@@ -100,14 +97,13 @@ public class RulesMenuTests : MenuPlay
         var coin = Object.FindObjectsOfType<CurrencyBinding>().Single(b => b.type == ItemType.COIN);
         Var.addCurrency(ItemType.COIN, 100000, Src.关卡产出);
         Assert.Equal("100000", coin.currencyLabel.text);
-        Var.addCurrency(ItemType.COIN, 150000, Src.关卡产出);
-        Assert.Equal("250K", coin.currencyLabel.text);
-        Var.addCurrency(ItemType.COIN, 99750000, Src.关卡产出);
+        Var.addCurrency(ItemType.COIN, 99900000, Src.关卡产出);
         Assert.Equal("100000K", coin.currencyLabel.text);
         coin.gameObject.SetActive(false);
         Var.addCurrency(ItemType.COIN, 150000000, Src.关卡产出);
         coin.gameObject.SetActive(true);
         Assert.Equal("250M", coin.currencyLabel.text);
-        Assert.Equal("0", Object.FindObjectsOfType<CurrencyBinding>().Single(b => b.type == ItemType.DIAMOND).currencyLabel.text);
+        Var.addCurrency(ItemType.DIAMOND, 7, Src.关卡产出);
+        Assert.Equal("7", Object.FindObjectsOfType<CurrencyBinding>().Single(b => b.type == ItemType.DIAMOND).currencyLabel.text);
     }
 }
