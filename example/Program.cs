@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -57,28 +58,31 @@ public static class Program
         for (float t = 0; t < seconds - Frame / 2; t += Frame) Engine.Step(Frame);
     }
 
-    // call <Component>[#n] <method> [args]: clicks the n-th active button wired to that method, else calls it.
+    // call <Component>[#n] <method> [args]: clicks the button wired to the n-th active component's method, else calls it.
     static void Call(string[] words)
     {
         var name = words[1].Split('#');
         int n = name.Length > 1 ? int.Parse(name[1]) : 0;
-        var type = typeof(UICity).Assembly.GetType(name[0]) ?? typeof(GameObject).Assembly.GetTypes().First(t => t.Name == name[0]);
-        var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-            .First(m => m.Name == words[2] && m.GetParameters().Length >= words.Length - 3 && m.GetParameters().Skip(words.Length - 3).All(p => p.IsOptional));
+        var type = typeof(UICity).Assembly.GetType(name[0]) ?? typeof(GameObject).Assembly.GetTypes().FirstOrDefault(t => t.Name == name[0]);
+        var method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(m => m.Name == words[2] && m.GetParameters().Length >= words.Length - 3 && m.GetParameters().Skip(words.Length - 3).All(p => p.IsOptional));
+        if (method == null) { Console.WriteLine("unknown " + words[1] + " " + words[2]); return; }
         object target = null;
         if (!method.IsStatic)
         {
             var live = Object.FindObjectsOfType(type);
             if (n >= live.Length) { Console.WriteLine("no active " + words[1]); return; }
             target = live[n];
-            var button = Object.FindObjectsOfType(typeof(Button)).Cast<Button>()
-                .FirstOrDefault(b => b.onClick.Listeners.Any(l => l.Target == target && l.Method.Name == method.Name));
-            if (button != null)
+            Button hidden = null;
+            foreach (var button in Buttons())
             {
+                if (!button.onClick.Listeners.Any(l => l.Target == target && l.Method.Name == method.Name)) continue;
+                if (!button.gameObject.activeInHierarchy) { hidden ??= button; continue; }
                 if (button.interactable) button.onClick.Invoke();
                 else Console.WriteLine("button " + button.name + " is not interactable");
                 return;
             }
+            if (hidden != null) { Console.WriteLine("button " + hidden.name + " is not active"); return; }
         }
         var parameters = method.GetParameters();
         var args = parameters.Select((p, i) => i + 3 < words.Length
@@ -86,5 +90,23 @@ public static class Program
             : p.DefaultValue).ToArray();
         var result = method.Invoke(target, args);
         if (method.ReturnType != typeof(void)) Console.WriteLine("  = " + result);
+    }
+
+    // Every button in the loaded scenes, hidden ones too: walks down from the roots, which hold all that is active.
+    static List<Button> Buttons()
+    {
+        var buttons = new List<Button>();
+        foreach (Transform root in Object.FindObjectsOfType(typeof(Transform)))
+        {
+            if (root.parent == null) Collect(root, buttons);
+        }
+        return buttons;
+    }
+
+    static void Collect(Transform t, List<Button> buttons)
+    {
+        var button = t.GetComponent<Button>();
+        if (button != null) buttons.Add(button);
+        foreach (Transform kid in t) Collect(kid, buttons);
     }
 }

@@ -50,7 +50,7 @@ public class CityTests : CityPlay
     {
         City(); House();
         Give(2, 5);
-        Do("call BuildingPanel Hide", "call MainPanel OnSpeedUpClick", "call SpeedUpPanel OnDiamond", "call UICity OnBackMenuClick", "wait 1");
+        Do("call BuildingPanel Hide", "call MainPanel OnSpeedUpClick", "call SpeedUpPanel OnDiamond", "call SpeedUpPanel Hide", "call UICity OnBackMenuClick", "wait 1");
         LeftAgo(0);
         ToCity();
         Assert.Equal(1001, Built().data.buildingId);
@@ -112,7 +112,8 @@ public class CityTests : CityPlay
         Assert.Equal(new[] { "等级:1", "30", "0.33/秒" }, new[] { u.level.text, u.price.text, u.cycleCount.text });
         Assert.Equal(new[] { true, false, false }, u.starGroup.stars.Select(s => s.activeSelf));
         Give(1, -30);
-        Do("call UIUpgradeItem OnUpgradeClick");
+        Assert.False(u.upgradeBtn.gameObject.activeSelf);
+        u.OnUpgradeClick();
         Assert.True(Shown("金币不足!") && Ui.tipItem.videoBtn.activeSelf);
         Assert.Equal(1, Built().data.level);
         Give(1, 30);

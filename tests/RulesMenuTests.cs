@@ -93,7 +93,9 @@ public class RulesMenuTests : MenuPlay
     [Fact]
     public void CurrencyLabelAbbreviatesKAndM()
     {
-        ToCity();
+        // On a first run the guide hides the city button.
+        Find<UIMenu>().OnCityClick();
+        Do("wait 1");
         var coin = Object.FindObjectsOfType<CurrencyBinding>().Single(b => b.type == ItemType.COIN);
         Var.addCurrency(ItemType.COIN, 100000, Src.关卡产出);
         Assert.Equal("100000", coin.currencyLabel.text);
