@@ -18,11 +18,17 @@ public class BuildingPanel : BasePanel
     {
         base.Show();
         for (int i = itemContainer.childCount - 1; i >= 0; i--)
+        {
             Destroy(itemContainer.GetChild(i).gameObject);
+        }
         BuildingConfig c = CityManager.Instance.buildingConfig;
         foreach (var list in new[] { c.buildConfigs, c.ornamentConfigs, c.buffConfigs })
+        {
             foreach (var config in list)
+            {
                 Instantiate(itemPrefab, itemContainer).GetComponent<UIBuildingItem>().Init(config);
+            }
+        }
     }
 
     public override void OnHide()
@@ -38,7 +44,17 @@ public class BuildingPanel : BasePanel
 
     bool CanPay(BuildingBuildConfig c)
     {
-        if (UsesItems(c)) return c.buildConsume.TrueForAll(m => Var.getItemCount(m.itemId) >= m.count);
+        if (UsesItems(c))
+        {
+            for (int i = 0; i < c.buildConsume.Count; i++)
+            {
+                if (Var.getItemCount(c.buildConsume[i].itemId) < c.buildConsume[i].count)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
         return Var.getCurrency(c.currencyType) >= c.CurrentPrice;
     }
 
@@ -53,22 +69,30 @@ public class BuildingPanel : BasePanel
         CityManager cm = CityManager.Instance;
         TileMapManager map = cm.mapContainer;
         Vector3 p = cm.mainCam.transform.position;
-        Node center = map.nodes[Mathf.Clamp(Mathf.RoundToInt(p.x), 0, map.width - 1), Mathf.Clamp(Mathf.RoundToInt(p.z), 0, map.height - 1)];
+        int h = Mathf.Clamp(Mathf.RoundToInt(p.x), 0, map.width - 1);
+        int v = Mathf.Clamp(Mathf.RoundToInt(p.z), 0, map.height - 1);
+        Node center = map.nodes[h, v];
         Node node = map.GetSuitableNodeAroundTargetNode(center, config.hSize, config.vSize, null);
         if (node == null)
         {
             UICity.instance.ShowTips("没有足够的空地，请先扩建！");
             return;
         }
-        BuildingData d = new BuildingData { buildingId = config.buildingId, hSize = config.hSize, vSize = config.vSize, renderReverse = config.renderReverse == 1, tmpData = true };
+        BuildingData d = new BuildingData();
+        d.buildingId = config.buildingId;
+        d.hSize = config.hSize;
+        d.vSize = config.vSize;
+        d.renderReverse = config.renderReverse == 1;
+        d.tmpData = true;
         d.SetNode(node);
         cm.cityData.buildingDatas.Add(d);
-        Building b = pending = cm.CreateBuilding(config, d);
+        Building b = cm.CreateBuilding(config, d);
+        pending = b;
         map.SetNodeAndNeighborUsed(node, d.hSize, d.vSize, true);
         UICity.instance.ShowPopConfirmBuildPanel(b, ok =>
         {
             pending = null;
-            if (!ok || !free && !CanPay(config))
+            if (!ok || (!free && !CanPay(config)))
             {
                 map.RemoveBuilding(b);
                 if (callback != null) callback(false);
@@ -79,20 +103,32 @@ public class BuildingPanel : BasePanel
             if (!free)
             {
                 if (UsesItems(config))
-                    foreach (var m in config.buildConsume) Var.ReduceItemCount(m.itemId, m.count);
+                {
+                    foreach (var m in config.buildConsume)
+                    {
+                        Var.ReduceItemCount(m.itemId, m.count);
+                    }
+                }
                 else
-                    Var.ReduceItemCount(config.currencyType == ItemType.DIAMOND ? ConstGameData.DIAMOND_ITEM_ID : ConstGameData.COIN_ITEM_ID, price);
+                {
+                    int itemId = config.currencyType == ItemType.DIAMOND ? ConstGameData.DIAMOND_ITEM_ID : ConstGameData.COIN_ITEM_ID;
+                    Var.ReduceItemCount(itemId, price);
+                }
             }
             d.tmpData = false;
             map.SetNodeAndNeighborUsed(d.startNode, d.hSize, d.vSize, true);
             if (config.buildingType == BuildingType.Building)
+            {
                 UIBuildingProgressManager.Instace.AddProgressWidget(b);
+            }
             cm.cityData.SaveData();
             UICity.instance.DispantchBuildingConstruct(true);
             UICity.instance.ShowTips(config.buildingName + " 建造完成！");
             if (callback != null) callback(true);
             if (GuideManager.Instance.currentGuideIndex == GlobalGuideIndex.建造完成)
+            {
                 GuideManager.Instance.HideGuide();
+            }
         });
     }
 }

@@ -30,7 +30,12 @@ public class CityData
     {
         float result = 1;
         foreach (var d in buildingDatas)
-            if (Counts(d, BuildingType.Buff)) result += d.target.buildingConfig.buffGain;
+        {
+            if (Counts(d, BuildingType.Buff))
+            {
+                result += d.target.buildingConfig.buffGain;
+            }
+        }
         return result;
     }
 
@@ -38,7 +43,13 @@ public class CityData
     {
         int index = 0;
         foreach (var d in buildingDatas)
-            if (Counts(d, BuildingType.Building)) d.serializeIndex = index++;
+        {
+            if (Counts(d, BuildingType.Building))
+            {
+                d.serializeIndex = index;
+                index++;
+            }
+        }
         saveTime = DateTime.Now.Ticks;
         PlayerPrefs.SetString(KEY, JsonUtility.ToJson(this));
         PlayerPrefs.Save();

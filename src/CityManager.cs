@@ -10,7 +10,9 @@ public class CityManager : MonoBehaviour
     public BuildingConfig buildingConfig = new BuildingConfig();
     public CityData cityData;
 
-    // Loaded in Awake: UICity.Start (offline panel, speed-up resume) reads the city.
+    /// <summary>
+    /// Loaded in Awake: UICity.Start (offline panel, speed-up resume) reads the city.
+    /// </summary>
     void Awake()
     {
         Instance = this;
@@ -31,19 +33,41 @@ public class CityManager : MonoBehaviour
             Building b = CreateBuilding(config, d);
             mapContainer.SetNodeAndNeighborUsed(d.startNode, d.hSize, d.vSize, true);
             if (config.buildingType == BuildingType.Building)
+            {
                 UIBuildingProgressManager.Instace.AddProgressWidget(b);
+            }
         }
     }
 
     public BuildingBuildConfig GetConfig(int id)
     {
-        return buildingConfig.GetBuildingConfigById(id) ?? buildingConfig.GetOrnamentConfigById(id) ?? buildingConfig.GetBuffConfigById(id);
+        BuildingBuildConfig config = buildingConfig.GetBuildingConfigById(id);
+        if (config == null)
+        {
+            config = buildingConfig.GetOrnamentConfigById(id);
+        }
+        if (config == null)
+        {
+            config = buildingConfig.GetBuffConfigById(id);
+        }
+        return config;
     }
 
     public Building CreateBuilding(BuildingBuildConfig config, BuildingData d)
     {
-        string path = config.buildingType == BuildingType.Building ? ConstGameData.BUILDING_PATH
-            : config.buildingType == BuildingType.Ornament ? ConstGameData.ORNAMENT_PATH : ConstGameData.BUFF_PATH;
+        string path;
+        if (config.buildingType == BuildingType.Building)
+        {
+            path = ConstGameData.BUILDING_PATH;
+        }
+        else if (config.buildingType == BuildingType.Ornament)
+        {
+            path = ConstGameData.ORNAMENT_PATH;
+        }
+        else
+        {
+            path = ConstGameData.BUFF_PATH;
+        }
         GameObject go = Instantiate(Resources.Load<GameObject>(path + config.buildingId), mapContainer.transform);
         Building b = go.AddComponent<Building>();
         b.buildingConfig = config;
@@ -51,12 +75,23 @@ public class CityManager : MonoBehaviour
         b.modelContainer = mapContainer.transform;
         d.target = b;
         b.Upgrade();
-        go.transform.localEulerAngles = new Vector3(0, d.rotated ? (d.renderReverse ? 90 : -90) : (d.renderReverse ? 180 : 0), 0);
+        float yaw;
+        if (d.rotated)
+        {
+            yaw = d.renderReverse ? 90 : -90;
+        }
+        else
+        {
+            yaw = d.renderReverse ? 180 : 0;
+        }
+        go.transform.localEulerAngles = new Vector3(0, yaw, 0);
         SetPos(go, b.modelContainer, d.startNode, d);
         return b;
     }
 
-    // The building stands at the centre of its footprint (sizes already swapped when rotated).
+    /// <summary>
+    /// The building stands at the centre of its footprint (sizes already swapped when rotated).
+    /// </summary>
     public static void SetPos(GameObject go, Transform modelContainer, Node startNode, BuildingData data)
     {
         go.transform.SetParent(modelContainer, false);
@@ -71,7 +106,11 @@ public class CityManager : MonoBehaviour
 
     void OnDestroy()
     {
+        // The cast skips Unity's destroyed check: when the scene unloads, the speed-up manager may
+        // be destroyed before this, and the leave time must still be saved.
         if ((object)SpeedUpManager.instance != null)
+        {
             SpeedUpManager.instance.LeaveSpeedUp();
+        }
     }
 }

@@ -27,16 +27,43 @@ public class DropInGameManager : MonoBehaviour
         levelDrop = FileUtils.DeSerialXML<LevelDrop[]>(Resources.Load<TextAsset>("data/LevelDrop").text);
     }
 
-    // Levels past the table use its last row.
-    LevelDrop GetRow(int level)
+    LevelDrop FindRow(int level)
     {
-        return Array.Find(levelDrop, d => d.levelId == level) ?? levelDrop[levelDrop.Length - 1];
+        for (int i = 0; i < levelDrop.Length; i++)
+        {
+            if (levelDrop[i].levelId == level)
+            {
+                return levelDrop[i];
+            }
+        }
+        return null;
     }
 
+    /// <summary>
+    /// Levels past the table use its last row.
+    /// </summary>
+    LevelDrop GetRow(int level)
+    {
+        LevelDrop row = FindRow(level);
+        if (row == null)
+        {
+            row = levelDrop[levelDrop.Length - 1];
+        }
+        return row;
+    }
+
+    /// <summary>
+    /// The level's blueprint while the player has none of it yet, else 0. Levels past the table
+    /// drop none.
+    /// </summary>
     public int CanDropBluePrint(int level)
     {
-        var d = Array.Find(levelDrop, o => o.levelId == level);
-        return d != null && d.itemId != 0 && Var.getItemCount(d.itemId) <= 0 ? d.itemId : 0;
+        LevelDrop row = FindRow(level);
+        if (row != null && row.itemId != 0 && Var.getItemCount(row.itemId) <= 0)
+        {
+            return row.itemId;
+        }
+        return 0;
     }
 
     public int GetDropCoinCount(int level)

@@ -28,7 +28,9 @@ public class GameplayController : MonoBehaviour
         Instance = this;
         // Coming from the city goes straight to painting.
         if (Var.startGameFromCity)
+        {
             autoStartNext = true;
+        }
     }
 
     public void onLevelStarted()
@@ -57,23 +59,81 @@ public class GameplayController : MonoBehaviour
         var drops = DropInGameManager.Instance.GetTileDrops(level);
         dropItems = new int[tiles.Count];
         for (int i = 0; i < drops.Length && i < tiles.Count - 1; i++)
+        {
             dropItems[tiles.Count - 1 - i] = drops[i];
+        }
         for (int i = 0; i < tiles.Count; i++)
+        {
             tiles[i].SetDropItem(dropItems[i]);
+        }
         Debug.Log("关卡 " + level + " 开始，共 " + tiles.Count + " 格");
         playing = true;
-        Paint(tiles.Find(t => t.isPainterStartTile));
+        Paint(GetStartTile());
+    }
+
+    TileController GetStartTile()
+    {
+        for (int i = 0; i < tiles.Count; i++)
+        {
+            if (tiles[i].isPainterStartTile)
+            {
+                return tiles[i];
+            }
+        }
+        return null;
+    }
+
+    TileController GetTile(int x, int z)
+    {
+        for (int i = 0; i < tiles.Count; i++)
+        {
+            if (tiles[i].x_pos == x && tiles[i].z_pos == z)
+            {
+                return tiles[i];
+            }
+        }
+        return null;
+    }
+
+    bool AllPainted()
+    {
+        for (int i = 0; i < tiles.Count; i++)
+        {
+            if (!tiles[i].isPainted)
+            {
+                return false;
+            }
+        }
+        return true;
     }
 
     void Update()
     {
         if (!playing) return;
-        int dx = Input.GetKeyDown(KeyCode.LeftArrow) ? -1 : Input.GetKeyDown(KeyCode.RightArrow) ? 1 : 0;
-        int dz = Input.GetKeyDown(KeyCode.DownArrow) ? -1 : Input.GetKeyDown(KeyCode.UpArrow) ? 1 : 0;
+        int dx = 0;
+        if (Input.GetKeyDown(KeyCode.LeftArrow))
+        {
+            dx = -1;
+        }
+        else if (Input.GetKeyDown(KeyCode.RightArrow))
+        {
+            dx = 1;
+        }
+        int dz = 0;
+        if (Input.GetKeyDown(KeyCode.DownArrow))
+        {
+            dz = -1;
+        }
+        else if (Input.GetKeyDown(KeyCode.UpArrow))
+        {
+            dz = 1;
+        }
         if (dx == 0 && dz == 0) return;
-        var next = tiles.Find(t => t.x_pos == current.x_pos + dx && t.z_pos == current.z_pos + dz);
+        TileController next = GetTile(current.x_pos + dx, current.z_pos + dz);
         if (next != null)
+        {
             Paint(next);
+        }
     }
 
     void Paint(TileController t)
@@ -86,7 +146,7 @@ public class GameplayController : MonoBehaviour
             Debug.Log("涂色 " + t.x_pos + "," + t.z_pos);
         }
         t.MoveTriggerThis();
-        if (tiles.TrueForAll(o => o.isPainted))
+        if (AllPainted())
         {
             playing = false;
             Var.LevelUp();
@@ -108,7 +168,9 @@ public class GameplayController : MonoBehaviour
     IEnumerator HideTips(float delaySec, Action call)
     {
         for (float t = 0; t < delaySec; t += Time.deltaTime)
+        {
             yield return null;
+        }
         tipText.gameObject.SetActive(false);
         if (call != null) call();
     }

@@ -54,7 +54,9 @@ public class TileMapManager : MonoBehaviour
         UnlcokTileModel[] models = CityManager.Instance.unlockTileModels;
         if (count >= models.Length || Var.getLevel() < models[count].unlockLevel || !models[count].CanReachUnlockCondition()) return;
         foreach (var c in models[count].unlockConsumes)
+        {
             Var.ReduceItemCount(c.itemId, c.count);
+        }
         Var.AddMapUnlockCount();
         foreach (Node n in nodes)
         {
@@ -76,7 +78,7 @@ public class TileMapManager : MonoBehaviour
             for (int j = 0; j < vSize; j++)
             {
                 Node n = nodes[start.h + i, start.v + j];
-                if (n.locked || n.used && (self == null || n.targetBuilding != self)) return false;
+                if (n.locked || (n.used && (self == null || n.targetBuilding != self))) return false;
             }
         }
         return true;
@@ -98,10 +100,29 @@ public class TileMapManager : MonoBehaviour
         return best;
     }
 
-    // Marks the footprint; the building is the one whose data starts on that node. Tiles stay selected while it awaits confirmation.
+    BuildingData GetDataStartingOn(Node start)
+    {
+        foreach (var d in CityManager.Instance.cityData.buildingDatas)
+        {
+            if (d.startNode == start)
+            {
+                return d;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Marks the footprint; the building is the one whose data starts on that node. Tiles stay
+    /// selected while it awaits confirmation.
+    /// </summary>
     public void SetNodeAndNeighborUsed(Node start, int hSize, int vSize, bool used)
     {
-        BuildingData data = used ? CityManager.Instance.cityData.buildingDatas.Find(d => d.startNode == start) : null;
+        BuildingData data = null;
+        if (used)
+        {
+            data = GetDataStartingOn(start);
+        }
         for (int i = 0; i < hSize; i++)
         {
             for (int j = 0; j < vSize; j++)
@@ -109,8 +130,14 @@ public class TileMapManager : MonoBehaviour
                 Node n = nodes[start.h + i, start.v + j];
                 n.used = used;
                 n.targetBuilding = data != null ? data.target : null;
-                if (data != null && data.tmpData) n.tile.OnSelected();
-                else n.tile.OnCancelSelected();
+                if (data != null && data.tmpData)
+                {
+                    n.tile.OnSelected();
+                }
+                else
+                {
+                    n.tile.OnCancelSelected();
+                }
             }
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,13 +5,35 @@ public class UnlockBuildingTip : MonoBehaviour
 {
     public Text tipText;
 
+    // Loaded on the first show: the tip shows in GameplayScene, where CityManager does not exist.
+    static BuildingConfig config;
+
     public void Show(int blueprintId)
     {
-        var config = new BuildingConfig();
-        config.LoadConfig();
-        var building = Array.Find(config.buildConfigs, c => c.bluePrintId == blueprintId) ?? Array.Find(config.buffConfigs, c => c.bluePrintId == blueprintId);
+        if (config == null)
+        {
+            config = new BuildingConfig();
+            config.LoadConfig();
+        }
+        BuildingBuildConfig building = GetConfigByBluePrint(config.buildConfigs, blueprintId);
+        if (building == null)
+        {
+            building = GetConfigByBluePrint(config.buffConfigs, blueprintId);
+        }
         tipText.text = "解锁新建筑：" + building.buildingName + "，快去家园建造吧！";
         Debug.Log(tipText.text);
         gameObject.SetActive(true);
+    }
+
+    static BuildingBuildConfig GetConfigByBluePrint(BuildingBuildConfig[] configs, int bluePrintId)
+    {
+        for (int i = 0; i < configs.Length; i++)
+        {
+            if (configs[i].bluePrintId == bluePrintId)
+            {
+                return configs[i];
+            }
+        }
+        return null;
     }
 }

@@ -37,7 +37,12 @@ public static class Var
     static void SetItemCount(int itemId, float value)
     {
         PlayerPrefs.SetFloat("item_" + itemId, value);
-        var e = new CurrencyChangeEvent(null) { currencyType = new ItemConfig { itemId = itemId }.itemType, value = value };
+        // The currency type follows from the id alone, as ItemConfig.itemType reads it.
+        ItemConfig item = new ItemConfig();
+        item.itemId = itemId;
+        CurrencyChangeEvent e = new CurrencyChangeEvent(null);
+        e.currencyType = item.itemType;
+        e.value = value;
         EventDispatcher.DispatchEvent(CurrencyChangeEvent.EVENT_NAME, e);
     }
 
@@ -54,10 +59,14 @@ public static class Var
     public static void AddClaimItems(List<ItemClaim> claims, Umeng.GA.BonusSource source, int multiply = 1)
     {
         foreach (var c in claims)
+        {
             addItemCount(c.itemId, c.count * multiply, source);
+        }
     }
 
-    // A blueprint owned but not yet announced; announcing is remembered.
+    /// <summary>
+    /// A blueprint owned but not yet announced; announcing is remembered.
+    /// </summary>
     public static int IsGetNewBluePrint()
     {
         foreach (var d in DropInGameManager.Instance.levelDrop)
