@@ -23,8 +23,7 @@ namespace UnityEngine {
 		// Host: one frame.
 		public static void Step(float deltaTime = 1f / 30f) {
 			Time.frameCount++;
-			Time.unscaledDeltaTime = deltaTime;
-			Time.deltaTime = deltaTime * Time.timeScale;
+			Time.deltaTime = deltaTime;
 			for (int i = 0; i < comps.Count; i++)
 				if (comps[i] is MonoBehaviour m && m.awoken && !m.started && !m.dead && m.isActiveAndEnabled) { m.started = true; Send(m, "Start"); }
 			Each("Update");
@@ -98,8 +97,8 @@ namespace UnityEngine {
 	public static class Time {
 		internal static double t;
 		public static float time => (float)t;
-		public static float deltaTime, unscaledDeltaTime, timeScale = 1;
-		public static int frameCount;
+		public static float deltaTime;
+		internal static int frameCount;
 	}
 
 	public static class Application {
@@ -116,37 +115,32 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log(object message) => Console.Out.WriteLine(message);
-		public static void LogWarning(object message) => Log("[warning] " + message);
+		// Only the stand-ins warn.
+		internal static void LogWarning(object message) => Log("[warning] " + message);
 		public static void LogError(object message) => Log("[error] " + message);
 	}
 
 	public class AsyncOperation : YieldInstruction {
 		internal string scene;
 		public float progress;
-		public bool isDone, allowSceneActivation = true;
-		public event Action<AsyncOperation> completed;
-		internal void Done() { progress = 1; isDone = true; completed?.Invoke(this); }
+		public bool allowSceneActivation = true;
 	}
 
 	public enum KeyCode {
-		None, Return, Escape, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, UpArrow, DownArrow, RightArrow, LeftArrow
+		S, UpArrow, DownArrow, RightArrow, LeftArrow
 	}
 
 	public static class Input {
 		static HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		static HashSet<int> down = new HashSet<int>(), up = new HashSet<int>();
+		static HashSet<int> down = new HashSet<int>();
 		public static Vector3 mousePosition;
-		public static int touchCount => 0;
 		// Host: down during the next frame.
 		public static void SetKeyDown(KeyCode key) => keys.Add(key);
-		// Host: down next frame at that point, up the frame after.
+		// Host: down next frame at that point.
 		public static void SetMouseButtonDown(int button, Vector3 screenPos) { down.Add(button); mousePosition = screenPos; }
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static bool GetMouseButtonDown(int button) => down.Contains(button);
-		public static bool GetMouseButton(int button) => down.Contains(button);
-		public static bool GetMouseButtonUp(int button) => up.Contains(button);
-		internal static void Clear() { keys.Clear(); up = down; down = new HashSet<int>(); }
+		internal static void Clear() { keys.Clear(); down.Clear(); }
 	}
 
 	// One JSON file: $UNITY_PLAYERPREFS or playerprefs.prefs.
@@ -172,8 +166,6 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) => Put(key, 'i', value.ToString(IC));
 		public static void SetFloat(string key, float value) => Put(key, 'f', value.ToString("R", IC));
 		public static void SetString(string key, string value) => Put(key, 's', value ?? "");
-		public static bool HasKey(string key) => D.ContainsKey(key);
-		public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
 		public static void DeleteAll() { D.Clear(); Save(); }
 		public static void Save() { var x = D; File.WriteAllText(at, JsonSerializer.Serialize(x)); }
 	}
@@ -208,7 +200,7 @@ namespace UnityEngine {
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(Delegate).IsAssignableFrom(f.FieldType)) yield return f;
 		}
-		public static string ToJson(object obj, bool prettyPrint = false) => W(obj)?.ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint }) ?? "";
+		public static string ToJson(object obj) => W(obj)?.ToJsonString() ?? "";
 		static JsonNode W(object v) {
 			if (v == null) return null;
 			var t = v.GetType();
@@ -270,7 +262,7 @@ namespace UnityEngine.SceneManagement {
 			if (ops.Count == 0) return;
 			var o = ops[0];
 			if (o.progress < 0.9f) o.progress = Math.Min(0.9f, o.progress + 0.3f);
-			else if (o.allowSceneActivation) { ops.RemoveAt(0); LoadScene(o.scene); o.Done(); }
+			else if (o.allowSceneActivation) { ops.RemoveAt(0); LoadScene(o.scene); o.progress = 1; }
 		}
 	}
 }

@@ -8,17 +8,13 @@ using System.Runtime.CompilerServices;
 using UnityEngine.Events;
 
 namespace UnityEngine {
-	public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { HideAndDontSave = 61 }
 
 	public class Object {
 		internal bool dead;
 		string n;
-		static int ids;
-		readonly int id = ++ids;
 		public HideFlags hideFlags;
 		public string name { get => this is Component c ? c.go.n : n; set { if (this is Component c) c.go.n = value; else n = value; } }
-		public int GetInstanceID() => id;
-		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public static bool operator ==(Object a, Object b) {
 			bool x = a is null || a.dead, y = b is null || b.dead;
 			return x || y ? x && y : ReferenceEquals(a, b);
@@ -27,7 +23,6 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) => !(o is null) && !o.dead;
 
 		public static void Destroy(Object o, float t = 0) { if (!(o is null)) Engine.dq.Add((o, Time.time + t)); }
-		public static void DestroyImmediate(Object o) => Engine.Kill(o);
 		public static void DontDestroyOnLoad(Object o) {
 			var g = o is Component c ? c.go : o as GameObject;
 			if (g is null) return;
@@ -45,8 +40,6 @@ namespace UnityEngine {
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
-		public static Object Instantiate(Object original) => Clone(original, null, false);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
 
 		static Object Clone(Object o, Transform p, bool stay) {
 			var s = o is Component c ? c.go : (GameObject)o;
@@ -65,7 +58,7 @@ namespace UnityEngine {
 		}
 
 		static GameObject Copy(GameObject s, Dictionary<Object, Object> m) {
-			var g = new GameObject(s.name) { self = s.self, tag = s.tag, hideFlags = s.hideFlags };
+			var g = new GameObject(s.name) { self = s.self, hideFlags = s.hideFlags };
 			RectTransform a = s.rt, b = g.rt;
 			b.lp = a.lp; b.ls = a.ls; b.le = a.le; b.sizeDelta = a.sizeDelta;
 			m[s] = g; m[a] = b;
@@ -121,17 +114,13 @@ namespace UnityEngine {
 	public sealed class GameObject : Object {
 		internal List<Component> cs = new List<Component>();
 		internal bool self = true, keep, asset;
-		public string tag = "Untagged";
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components) {
+		public GameObject(string name) {
 			this.name = name;
 			Engine.objs.Add(this);
 			Attach(new RectTransform());
-			foreach (var t in components) AddComponent(t);
 		}
 		internal RectTransform rt => (RectTransform)cs[0];
 		public Transform transform => rt;
-		public GameObject gameObject => this;
 		public bool activeSelf => self;
 		public bool activeInHierarchy => !asset && self && !dead && (rt.par is null || rt.par.go.activeInHierarchy);
 		public void SetActive(bool v) {
@@ -153,7 +142,7 @@ namespace UnityEngine {
 			return c;
 		}
 		public T GetComponent<T>() { foreach (var c in cs) if (c is T t && !c.dead) return t; return default; }
-		public T GetComponentInParent<T>() {
+		internal T GetComponentInParent<T>() {
 			for (Transform t = rt; !(t is null); t = t.par) { var c = t.go.GetComponent<T>(); if (c != null) return c; }
 			return default;
 		}
@@ -192,37 +181,26 @@ namespace UnityEngine {
 
 	public class YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction { internal float t; public WaitForSeconds(float seconds) { t = seconds; } }
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour o;
-		internal Stack<IEnumerator> s = new Stack<IEnumerator>();
+		internal IEnumerator e;
 		internal object w;
-		internal float wt;
 		internal bool done;
 		internal int f;
 		internal void Adv() {
 			f = Time.frameCount;
-			while (s.Count > 0) {
-				var e = s.Peek();
-				bool more;
-				try { more = e.MoveNext(); } catch (Exception x) { Debug.LogError(x); done = true; return; }
-				if (!more) s.Pop();
-				else if (e.Current is IEnumerator n) s.Push(n);
-				else { w = e.Current; wt = Time.time; return; }
-			}
-			done = true;
+			bool more;
+			try { more = e.MoveNext(); } catch (Exception x) { Debug.LogError(x); done = true; return; }
+			if (more) w = e.Current; else done = true;
 		}
-		internal bool Ready(bool eof) {
-			if (eof || w is WaitForEndOfFrame) return eof && w is WaitForEndOfFrame;
-			return f != Time.frameCount && (w is WaitForSeconds x ? Time.time - wt >= x.t : w is Coroutine k ? k.done : !(w is AsyncOperation a) || a.isDone);
-		}
+		// WaitForEndOfFrame: after LateUpdate; anything else (null): the next frame's Update.
+		internal bool Ready(bool eof) => eof || w is WaitForEndOfFrame ? eof && w is WaitForEndOfFrame : f != Time.frameCount;
 	}
 
 	public class MonoBehaviour : Behaviour {
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			if (!go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!"); return null; }
-			var c = new Coroutine { o = this };
-			c.s.Push(routine);
+			var c = new Coroutine { o = this, e = routine };
 			Engine.cos.Add(c);
 			c.Adv();
 			return c;

@@ -27,9 +27,6 @@ namespace UnityEngine {
 		public Vector3 position { get => par is null ? lp : par.position + lp; set => lp = par is null ? value : value - par.position; }
 		public Vector3 localScale { get => ls; set => ls = value; }
 		public Vector3 localEulerAngles { get => le; set => le = value; }
-		public Vector3 eulerAngles { get => par is null ? le : par.eulerAngles + le; set => le = par is null ? value : value - par.eulerAngles; }
-		public Quaternion localRotation { get => Quaternion.Euler(le); set => le = value.eulerAngles; }
-		public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
 	}
 
 	public class RectTransform : Transform {
@@ -41,28 +38,17 @@ namespace UnityEngine {
 	// Top-down: world x -> viewport x, world z -> viewport y, centred on the camera position.
 	public class Camera : Behaviour {
 		public float orthographicSize = 5;
-		public float aspect => (float)Screen.width / Screen.height;
-		public static Camera main {
-			get {
-				Camera f = null;
-				foreach (var c in Engine.comps)
-					if (c is Camera k && !k.dead && k.isActiveAndEnabled) {
-						if (k.go.tag == "MainCamera" || k.name == "Main Camera") return k;
-						f = f ?? k;
-					}
-				return f;
-			}
-		}
+		internal float aspect => (float)Screen.width / Screen.height;
 		public Vector3 WorldToViewportPoint(Vector3 w) {
 			var p = transform.position;
 			return new Vector3((w.x - p.x) / (2 * orthographicSize * aspect) + 0.5f, (w.z - p.z) / (2 * orthographicSize) + 0.5f, p.y - w.y);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 v) {
+		internal Vector3 ViewportToWorldPoint(Vector3 v) {
 			var p = transform.position;
 			return new Vector3((v.x - 0.5f) * 2 * orthographicSize * aspect + p.x, 0, (v.y - 0.5f) * 2 * orthographicSize + p.z);
 		}
-		public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+		internal Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+		internal Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
 		public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
 		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
 	}

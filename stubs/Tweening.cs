@@ -9,8 +9,7 @@ namespace DG.Tweening {
 	public delegate void TweenCallback();
 
 	public enum Ease {
-		Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InExpo, OutExpo, InOutExpo,
-		InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
+		InOutSine, OutExpo, OutElastic, InBack, OutBack, OutBounce
 	}
 
 	// Start values are taken when the tween starts (after its delay); eases are all linear.
@@ -49,7 +48,7 @@ namespace DG.Tweening {
 			return t;
 		}
 		internal static void Tick(float dt) { foreach (var t in all.ToArray()) if (!t.Tick(dt)) all.Remove(t); }
-		public static int Kill(object target, bool complete = false) {
+		internal static int Kill(object target, bool complete = false) {
 			int n = 0;
 			foreach (var t in all.ToArray()) if (ReferenceEquals(t.target, target) && !t.dead) { t.Kill(complete); n++; }
 			return n;
@@ -58,7 +57,6 @@ namespace DG.Tweening {
 
 	public static class TweenSettingsExtensions {
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
-		public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween => t;
 		public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween => t;
 		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }

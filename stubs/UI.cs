@@ -13,8 +13,6 @@ namespace UnityEngine.Events {
 		// Host: the listeners.
 		public IReadOnlyList<UnityAction> Listeners => ls;
 		public void AddListener(UnityAction call) => ls.Add(call);
-		public void RemoveListener(UnityAction call) => ls.Remove(call);
-		public void RemoveAllListeners() => ls.Clear();
 		public void Invoke() { foreach (var a in ls.ToArray()) a(); }
 		// A copy whose listeners on copied objects point at the copies.
 		internal UnityEvent Dup(Dictionary<Object, Object> m) {
@@ -32,9 +30,9 @@ namespace UnityEngine.EventSystems {
 }
 
 namespace UnityEngine.Rendering {
-	public enum StencilOp { Keep, Zero, Replace, IncrementSaturate, DecrementSaturate, Invert, IncrementWrap, DecrementWrap }
-	public enum CompareFunction { Disabled, Never, Less, Equal, LessEqual, Greater, NotEqual, GreaterEqual, Always }
-	[Flags] public enum ColorWriteMask { Alpha = 1, Blue = 2, Green = 4, Red = 8, All = 15 }
+	public enum StencilOp { Keep }
+	public enum CompareFunction { NotEqual = 6 }
+	[Flags] public enum ColorWriteMask { All = 15 }
 }
 
 namespace UnityEngine {
@@ -42,27 +40,29 @@ namespace UnityEngine {
 	public class AudioClip : Object { }
 	public class Canvas : Behaviour { }
 
-	// A stencil material records its settings.
+	// A stencil material records its stencil value and test.
 	public class Material : Object {
-		public int stencilID, readMask, writeMask;
-		public StencilOp operation;
+		public int stencilID;
 		public CompareFunction compareFunction;
-		public ColorWriteMask colorWriteMask;
 	}
 
+	// Plays, and reports playing, only while active and enabled: an inactive source is silent.
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public bool loop, isPlaying;
+		public bool loop;
+		bool on;
 		public float volume = 1;
+		public bool isPlaying => on && isActiveAndEnabled;
 		static string N(AudioClip c) => c != null ? c.name : "nothing";
-		public void Play() { isPlaying = clip != null; Debug.Log("[audio] play " + N(clip) + (loop ? " loop" : "")); }
-		public void Stop() { if (isPlaying) Debug.Log("[audio] stop " + N(clip)); isPlaying = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) => Debug.Log("[audio] play " + N(clip));
+		bool Can() { if (!isActiveAndEnabled) Debug.LogWarning("Can not play a disabled audio source"); return isActiveAndEnabled; }
+		public void Play() { if (!Can()) return; on = clip != null; Debug.Log("[audio] play " + N(clip) + (loop ? " loop" : "")); }
+		public void Stop() { if (isPlaying) Debug.Log("[audio] stop " + N(clip)); on = false; }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { if (Can()) Debug.Log("[audio] play " + N(clip)); }
 	}
 
+	// Draws nothing here.
 	public class ParticleSystem : Component {
-		public bool isPlaying;
-		public void Play() => isPlaying = true;
+		public void Play() { }
 	}
 
 	public static class RectTransformUtility {
@@ -77,7 +77,6 @@ namespace UnityEngine {
 namespace UnityEngine.UI {
 	public class Graphic : UIBehaviour {
 		public Color color = Color.white;
-		public RectTransform rectTransform => transform as RectTransform;
 		public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
 	}
 
@@ -89,17 +88,13 @@ namespace UnityEngine.UI {
 	}
 
 	public class Image : MaskableGraphic {
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
 		Sprite over;
 		public Sprite overrideSprite { get => over != null ? over : sprite; set => over = value; }
-		public Type type;
-		public float fillAmount = 1;
 	}
 
 	public class Text : MaskableGraphic {
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Selectable : UIBehaviour {
@@ -113,18 +108,16 @@ namespace UnityEngine.UI {
 
 	public class Slider : Selectable {
 		float v;
-		public float minValue, maxValue = 1;
-		public float value { get => v; set => v = Mathf.Clamp(value, minValue, maxValue); }
+		// From 0 to 1.
+		public float value { get => v; set => v = Mathf.Clamp01(value); }
 	}
 
-	public class ScrollRect : UIBehaviour {
-		public RectTransform content;
-		public float horizontalNormalizedPosition;
-	}
+	public class ScrollRect : UIBehaviour { }
 
 	public class Mask : UIBehaviour {
 		public RectTransform rectTransform => transform as RectTransform;
-		public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) => true;
+		// Inside its rect while active and enabled; every point while not.
+		public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) => !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
 	}
 
 	public static class MaskUtilities {
@@ -149,7 +142,7 @@ namespace UnityEngine.UI {
 
 	public static class StencilMaterial {
 		public static Material Add(Material baseMat, int stencilID, StencilOp operation, CompareFunction compareFunction, ColorWriteMask colorWriteMask, int readMask, int writeMask) =>
-			new Material { name = baseMat?.name, stencilID = stencilID, operation = operation, compareFunction = compareFunction, colorWriteMask = colorWriteMask, readMask = readMask, writeMask = writeMask };
+			new Material { name = baseMat?.name, stencilID = stencilID, compareFunction = compareFunction };
 		public static void Remove(Material customMat) { }
 	}
 }
