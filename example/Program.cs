@@ -17,7 +17,15 @@ public static class Program
     {
         Start();
         string line;
-        while ((line = Console.ReadLine()) != null && Run(line)) { }
+        while ((line = Console.ReadLine()) != null)
+        {
+            // A line it can't read says so in one line, as Unity's console prints an exception, and the next is read.
+            try { if (!Run(line)) break; }
+            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException || e is OverflowException)
+            {
+                Console.WriteLine(e.GetType().Name + ": " + e.Message);
+            }
+        }
     }
 
     public static void Start()

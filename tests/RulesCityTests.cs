@@ -86,9 +86,9 @@ public class RulesCityTests : CityPlay
         Assert.Equal(3, Var.getItemCount(201) + Var.getItemCount(202));
         Do(mill);
         Assert.Equal(2, Data.buildingDatas.Count);
-        Assert.Equal(1.2f, Data.GetBuildingBuffAdded(), 3);
-        Assert.Equal(0.4f, Data.GetBuildingCoinAdd(), 3);
+        Assert.Equal(1.5f, Data.GetBuildingBuffAdded(), 3);
+        Assert.Equal(0.5f, Data.GetBuildingCoinAdd(), 3);
         Do("call BuildingPanel Hide");
-        Assert.True(Shown("收益加成 x1.2"));
+        Assert.True(Shown("收益加成 x1.5"));
     }
 }
