@@ -59,7 +59,7 @@ public class BuildingData
     {
         if (upgradeState != BuildingUpgradeSate.OK) return false;
         CurrencyComb cost = GetUpgradeCost();
-        Var.ReduceItemCount(cost.currencyType == ItemType.DIAMOND ? ConstGameData.DIAMOND_ITEM_ID : ConstGameData.COIN_ITEM_ID, cost.currencyNum);
+        Var.ReduceCurrency(cost.currencyType, cost.currencyNum);
         level++;
         UICity.instance.DispantchBuildingUpgrade();
         return true;

@@ -111,8 +111,7 @@ public class BuildingPanel : BasePanel
                 }
                 else
                 {
-                    int itemId = config.currencyType == ItemType.DIAMOND ? ConstGameData.DIAMOND_ITEM_ID : ConstGameData.COIN_ITEM_ID;
-                    Var.ReduceItemCount(itemId, price);
+                    Var.ReduceCurrency(config.currencyType, price);
                 }
             }
             d.tmpData = false;

@@ -46,14 +46,24 @@ public static class Var
         EventDispatcher.DispatchEvent(CurrencyChangeEvent.EVENT_NAME, e);
     }
 
+    static int CurrencyItemId(ItemType type)
+    {
+        return type == ItemType.COIN ? ConstGameData.COIN_ITEM_ID : ConstGameData.DIAMOND_ITEM_ID;
+    }
+
     public static float getCurrency(ItemType type)
     {
-        return getItemCount(type == ItemType.COIN ? ConstGameData.COIN_ITEM_ID : ConstGameData.DIAMOND_ITEM_ID);
+        return getItemCount(CurrencyItemId(type));
     }
 
     public static void addCurrency(ItemType type, float count, Umeng.GA.BonusSource source)
     {
-        addItemCount(type == ItemType.COIN ? ConstGameData.COIN_ITEM_ID : ConstGameData.DIAMOND_ITEM_ID, count, source);
+        addItemCount(CurrencyItemId(type), count, source);
+    }
+
+    public static void ReduceCurrency(ItemType type, float count)
+    {
+        ReduceItemCount(CurrencyItemId(type), count);
     }
 
     public static void AddClaimItems(List<ItemClaim> claims, Umeng.GA.BonusSource source, int multiply = 1)
