@@ -32,14 +32,18 @@ public class CoinAddRateBinding : MonoBehaviour
         StartCoroutine(UpdateRate());
     }
 
+    /// <summary>
+    /// Started on UICity, so the rate still follows a build or upgrade while this object is
+    /// inactive.
+    /// </summary>
     private void UICity_BuildingUpdateEvent()
     {
-        StartCoroutine(UpdateRate());
+        UICity.instance.StartCoroutine(UpdateRate());
     }
 
     private void UICity_BuildingConstructEvent(bool obj)
     {
-        StartCoroutine(UpdateRate());
+        UICity.instance.StartCoroutine(UpdateRate());
     }
     /// <summary>
     /// The refresh waits until the end of the frame, so it reads the income after that frame's

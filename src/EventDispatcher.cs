@@ -32,11 +32,12 @@ public class EventDispatcher
     {
         if (eventPools.ContainsKey(eventType))
         {
-            // Count is read on every pass, so listeners added during dispatch also run in the same
-            // call.
-            for (int i = 0; i < eventPools[eventType].Count; i++)
+            // A copy is walked, so a listener removed during dispatch does not make the next one
+            // skipped; a listener added during dispatch runs from the next call.
+            var listeners = eventPools[eventType].ToArray();
+            for (int i = 0; i < listeners.Length; i++)
             {
-                eventPools[eventType][i].Invoke(baseEvent);
+                listeners[i].Invoke(baseEvent);
             }
         }
     }

@@ -25,7 +25,7 @@ public class FlyCoin : MonoBehaviour
     {
         // This counts down only while the render object is hidden, so the reveal and the tween
         // start once per enable.
-        if (!renderObj.activeInHierarchy&&DelayTime>0f)
+        if (!renderObj.activeInHierarchy&&DelayTime>=0f)
         {
             DelayTime -= Time.deltaTime;
             if (DelayTime <= 0f)

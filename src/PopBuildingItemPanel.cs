@@ -43,6 +43,7 @@ public class PopBuildingItemPanel : MonoBehaviour
         // Unsubscribing first keeps a repeated hide from stacking handlers; removing an absent
         // handler is harmless.
         MapInputManager.onClick3DWorld -= OnHide;
+        aniOver = false;
         tweener = transform.DOScale(Vector3.zero, 0.3f);
         tweener.SetEase(Ease.InBack);
         tweener.OnComplete(() =>

@@ -70,6 +70,7 @@ public class PopConfirmBuildMenu : MonoBehaviour
         if(resultCallback != null)
         {
             resultCallback.Invoke(true);
+            resultCallback = null;
         }
         OnHide();
     }
@@ -79,12 +80,15 @@ public class PopConfirmBuildMenu : MonoBehaviour
         if (resultCallback != null)
         {
             resultCallback.Invoke(false);
+            resultCallback = null;
         }
         OnHide();
     }
 
     public void OnHide()
     {
+        aniOver = false;
+        transform.DOKill();
         tweener = transform.DOScale(Vector3.zero, 0.3f);
         tweener.SetEase(Ease.InBack);
         tweener.OnComplete(() =>

@@ -102,7 +102,9 @@ public class SoundSingleton : MonoBehaviour
             {
                 instance.audio.clip = this.audio.clip;
                 instance.audio.volume = this.audio.volume;
-                setSoundEnabled(this.is_soundEnabled());
+                instance.setSoundEnabled(this.is_soundEnabled());
+                // A new clip stops the source, so the scene's music is started again.
+                instance.audio.Play();
             }
             Destroy(this.gameObject);
         }

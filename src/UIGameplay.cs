@@ -36,6 +36,7 @@ public class UIGameplay : MonoBehaviour
         swbrt.anchoredPosition3D = new Vector3(200f, swbrt.anchoredPosition3D.y, swbrt.anchoredPosition3D.z);
         DOTweenModuleUI.DOAnchorPosX(swbrt, -80f, 0.5f, false).SetEase(Ease.OutElastic, 1f, 0.75f);
         skipWallButton.SetActive(true);
+        skipWallButton.GetComponent<Button>().interactable = true;
     }
 
     public void hideSkipWallButton()

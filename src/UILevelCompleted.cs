@@ -61,6 +61,7 @@ public class UILevelCompleted : MonoBehaviour
     {
 
         animate();
+        isloadingad = false;
         int type = DropInGameManager.Instance.CanDropBluePrint((Var.getLevel() - 1));
         itemClaims = new List<ItemClaim>();
         int coincount = DropInGameManager.Instance.GetDropCoinCount(Var.getLevel() - 1);

@@ -48,14 +48,17 @@ namespace UnityEngine {
 
 	// Plays, and reports playing, only while active and enabled: an inactive source is silent.
 	public class AudioSource : Behaviour {
-		public AudioClip clip;
+		AudioClip c;
+		// A new clip stops what plays, as in Unity.
+		public AudioClip clip { get => c; set { if (value != c) on = false; c = value; } }
 		public bool loop;
 		bool on;
 		public float volume = 1;
 		public bool isPlaying => on && isActiveAndEnabled;
 		static string N(AudioClip c) => c != null ? c.name : "nothing";
 		bool Can() { if (!isActiveAndEnabled) Debug.LogWarning("Can not play a disabled audio source"); return isActiveAndEnabled; }
-		public void Play() { if (!Can()) return; on = clip != null; Debug.Log("[audio] play " + N(clip) + (loop ? " loop" : "")); }
+		// With no clip it plays nothing and says nothing, as in Unity.
+		public void Play() { if (!Can()) return; on = clip != null; if (on) Debug.Log("[audio] play " + N(clip) + (loop ? " loop" : "")); }
 		public void Stop() { if (isPlaying) Debug.Log("[audio] stop " + N(clip)); on = false; }
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { if (Can()) Debug.Log("[audio] play " + N(clip)); }
 	}

@@ -73,10 +73,14 @@ public class CityTests : CityPlay
         Assert.True(items[1].lockImg.gameObject.activeSelf);
         Do("call UIBuildingItem OnItemClick", "call PopConfirmBuildMenu OnRotateClick");
         Assert.True(Data.buildingDatas[0].tmpData && Data.buildingDatas[0].rotated && N(4, 4).tile.selectedObj.activeSelf);
-        Do("call PopConfirmBuildMenu OnCancelClick");
+        Ui.popConfirmBuildMenu.OnCancelClick();
+        Do("call PopConfirmBuildMenu OnRotateClick");
         Assert.Empty(Data.buildingDatas);
         Assert.False(N(4, 4).used || N(4, 4).tile.selectedObj.activeSelf);
-        Do("call UIBuildingItem OnItemClick", "call PopConfirmBuildMenu OnOkClick");
+        Do("call UIBuildingItem OnItemClick");
+        Ui.popConfirmBuildMenu.OnOkClick();
+        Do("call PopConfirmBuildMenu OnOkClick");
+        Assert.Single(Data.buildingDatas);
         Assert.Equal(50, Coins);
         Assert.Equal("62.5", items[0].price.text);
         Assert.Equal("0.33/秒", RateText);
@@ -144,10 +148,13 @@ public class CityTests : CityPlay
         Rotate();
         Assert.True(b.data.rotated);
         Assert.False(Ui.popBuildItemMenu.gameObject.activeSelf);
-        Do(Tap(b.transform.position), "call PopBuildingItemPanel OnDetroyClick");
+        Do(Tap(b.transform.position));
+        Ui.popBuildItemMenu.OnDetroyClick();
+        Do("call PopBuildingItemPanel OnDetroyClick");
         Assert.Empty(Data.buildingDatas);
         Assert.False(N(4, 4).used);
         Assert.Equal(50, CityManager.Instance.GetConfig(1001).CurrentPrice);
+        Assert.Equal(0, CityManager.Instance.GetConfig(1001).buildedNum);
     }
 
     [Fact]
@@ -248,7 +255,10 @@ public class CityTests : CityPlay
         City();
         Assert.Equal("0.00/秒", RateText);
         House();
+        var label = Find<CoinAddRateBinding>();
+        label.gameObject.SetActive(false);
         Do("call BuildingPanel Hide", "call MainPanel OnUpgradeClick", "call UIUpgradeItem OnUpgradeClick");
+        label.gameObject.SetActive(true);
         Assert.Equal("0.67/秒", RateText);
         Ui.RemoveBuilding(Built());
         Do("wait 0.1");
@@ -335,6 +345,7 @@ public class CityTests : CityPlay
         Do("call GameplayController didSelectLevelCompletedNext");
         ToCity();
         Assert.Single(N(4, 4).tile.normal.GetComponent<RandomTileStyle>().styles, g => g.activeSelf);
+        Find<CoinsFlyManager>().coins[0].DelayRandom = 0;
         CoinsFlyManager.StartPlayFly(2);
         Do("wait 0.5");
         Assert.Equal(2, Object.FindObjectsOfType<FlyCoin>().Count(f => f.renderObj.activeSelf));

@@ -144,6 +144,8 @@ public class MenuTests : MenuPlay
         Do("call UIGameplay hideSkipWallButton");
         Assert.Equal(200, rt.anchoredPosition.x, 3);
         Assert.False(gp.skipWallButton.GetComponent<UnityEngine.UI.Button>().interactable);
+        Do("call UIGameplay showSkipWallButton");
+        Assert.True(gp.skipWallButton.GetComponent<UnityEngine.UI.Button>().interactable);
     }
 
     [Fact]
@@ -212,6 +214,12 @@ public class MenuTests : MenuPlay
         Assert.Contains("[audio] play paint_6", Since(mark));
         Do("call UIMenu OnPlayClick");
         Assert.Contains("[audio] play New_TouchButton", Since(mark));
+        var dup = Kit.Add<SoundSingleton>("SoundSingleton", null, false);
+        dup.audio = dup.gameObject.AddComponent<AudioSource>();
+        dup.audio.clip = Resources.Load<AudioClip>("City_Background");
+        dup.gameObject.SetActive(true);
+        Assert.Equal("City_Background", s.audio.clip.name);
+        Assert.True(s.audio.isPlaying);
     }
 
     [Fact]
@@ -230,6 +238,13 @@ public class MenuTests : MenuPlay
         EventDispatcher.RemoveEventListener("menu-test", f);
         EventDispatcher.DispatchEvent("menu-test", null);
         Assert.Equal(3, n);
+        System.Action<IEvent> once = null;
+        once = e => EventDispatcher.RemoveEventListener("menu-test", once);
+        EventDispatcher.AddEventListener("menu-test", once);
+        EventDispatcher.AddEventListener("menu-test", f);
+        EventDispatcher.DispatchEvent("menu-test", null);
+        Assert.Equal(4, n);
+        EventDispatcher.RemoveEventListener("menu-test", f);
     }
 
     [Fact]
