@@ -14,9 +14,9 @@ public class ItemConfig
 	{
 		get
 		{
-			if (itemId == 1)
+			if (itemId == ConstGameData.COIN_ITEM_ID)
 				return ItemType.COIN;
-			else if (itemId == 2)
+			else if (itemId == ConstGameData.DIAMOND_ITEM_ID)
 				return ItemType.DIAMOND;
 			else
 				return ItemType.ITEM;

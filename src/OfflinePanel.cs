@@ -32,7 +32,7 @@ public class OfflinePanel : MonoBehaviour
         Var.AddClaimItems(itemClaims, Umeng.GA.BonusSource.离线收益, 1);
         for (int i = 0; i < itemClaims.Count; i++)
         {
-            if (itemClaims[i].itemId==1)
+            if (itemClaims[i].itemId==ConstGameData.COIN_ITEM_ID)
             {
                 CoinsFlyManager.StartPlayFly(itemClaims[i].count);
             }
@@ -52,7 +52,7 @@ public class OfflinePanel : MonoBehaviour
             Var.AddClaimItems(itemClaims, Umeng.GA.BonusSource.离线收益, 1);
             for (int i = 0; i < itemClaims.Count; i++)
             {
-                if (itemClaims[i].itemId == 1)
+                if (itemClaims[i].itemId == ConstGameData.COIN_ITEM_ID)
                 {
                     CoinsFlyManager.StartPlayFly(itemClaims[i].count*2);
                 }

@@ -87,10 +87,10 @@ public class SpeedUpPanel : BasePanel
     public void OnDiamond()
     {
         int diamondCost = SpeedUpManager.instance.CostDiamond;
-        // When the balance is short nothing happens. Item id 2 is the one deducted.
+        // When the balance is short nothing happens.
         if (Var.getCurrency(ItemType.DIAMOND) >= diamondCost)
         {
-            Var.ReduceItemCount(2, diamondCost);
+            Var.ReduceItemCount(ConstGameData.DIAMOND_ITEM_ID, diamondCost);
             SuccessCall();
         }
     }

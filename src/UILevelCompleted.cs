@@ -67,8 +67,7 @@ public class UILevelCompleted : MonoBehaviour
         int coincount = DropInGameManager.Instance.GetDropCoinCount(Var.getLevel() - 1);
         if (coincount > 0)
         {
-            // Item id 1 holds the coin drop.
-            itemClaims.Add(new ItemClaim { itemId = 1, count = coincount });
+            itemClaims.Add(new ItemClaim { itemId = ConstGameData.COIN_ITEM_ID, count = coincount });
         }
         for (var i = 0; i < GameplayController.Instance.dropItems.Length; i++)
         {

@@ -48,7 +48,7 @@ public class VideoRewardPanel : MonoBehaviour
     {
         SDKManager.Instance.ShowVideo(()=> {
             //完成视频播放
-            Var.addItemCount(1, totalReward, Umeng.GA.BonusSource.视频奖励);
+            Var.addItemCount(ConstGameData.COIN_ITEM_ID, totalReward, Umeng.GA.BonusSource.视频奖励);
             Hide();
             // The fly animation gets the amount cut to an int, while the granted amount keeps its
             // fraction.
