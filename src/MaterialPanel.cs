@@ -37,7 +37,7 @@ public class MaterialPanel : BasePanel
         UIRewardItem itemScript = null;
         for (int i = 0; i < itemIds.Length; i++)
         {
-            GameObject go = GameObject.Instantiate(matItemPrefab, itemContainer) as GameObject;
+            GameObject go = GameObject.Instantiate(matItemPrefab, itemContainer);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = new Vector3(0, 0.5f, 0);
             itemScript = go.GetComponent<UIRewardItem>();

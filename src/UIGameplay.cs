@@ -34,7 +34,7 @@ public class UIGameplay : MonoBehaviour
 
         // Starts off to the right at x=200 and springs in to -80.
         swbrt.anchoredPosition3D = new Vector3(200f, swbrt.anchoredPosition3D.y, swbrt.anchoredPosition3D.z);
-        DOTweenModuleUI.DOAnchorPosX(swbrt, -80f, 0.5f, false).SetEase(Ease.OutElastic, 1f, 0.75f);
+        swbrt.DOAnchorPosX(-80f, 0.5f, false).SetEase(Ease.OutElastic, 1f, 0.75f);
         skipWallButton.SetActive(true);
         skipWallButton.GetComponent<Button>().interactable = true;
     }
@@ -44,7 +44,7 @@ public class UIGameplay : MonoBehaviour
         RectTransform swbrt = skipWallButton.GetComponent<RectTransform>();
         swbrt.DOKill();
 
-        DOTweenModuleUI.DOAnchorPosX(swbrt, 200f, 0.5f, false).SetEase(Ease.InOutSine, 1f, 2.3f);
+        swbrt.DOAnchorPosX(200f, 0.5f, false).SetEase(Ease.InOutSine, 1f, 2.3f);
         // Clicks are blocked as soon as the slide-out starts, while the button stays active.
         skipWallButton.GetComponent<Button>().interactable = false;
     }

@@ -47,7 +47,7 @@ public class UpgradePanel : BasePanel
             if (buildingData.target.buildingConfig.buildingType != BuildingType.Ornament 
                 && buildingData.target.buildingConfig.buildingType != BuildingType.Buff && !buildingData.tmpData)
             {
-                GameObject obj = GameObject.Instantiate(upgradeItemPrefab) as GameObject;
+                GameObject obj = GameObject.Instantiate(upgradeItemPrefab);
                 obj.transform.parent = itemContainer;
                 obj.transform.localScale = Vector3.one;
                 upgradeItem = obj.GetComponent<UIUpgradeItem>();
