@@ -57,8 +57,7 @@ public class CoinAddRateBinding : MonoBehaviour
 
     private void Refresh()
     {
-        float _coinAddRate = CityManager.Instance.cityData.GetBuildingCoinAdd();
-        coinAddRateText.text = string.Format(format, _coinAddRate.ToString("f2"));
+        coinAddRateText.text = string.Format(format, CityManager.Instance.cityData.GetBuildingCoinAdd().ToString("f2"));
 
     }
 

@@ -143,8 +143,7 @@ public class UIBuildingItem : MonoBehaviour
         if (config.buildingType == BuildingType.Buff ? config.IsMaxBuildCount : false) yield break;
 
         // Range(0,100) gives 0..99; a rate of 30 makes 31 values (0..30) free.
-        int isFree = UnityEngine.Random.Range(0, 100) > BuildingPanel.instance.continueFreeBuildingRate ? 0 : 1;
-        this.isFree = isFree == 1;
+        isFree = UnityEngine.Random.Range(0, 100) <= BuildingPanel.instance.continueFreeBuildingRate;
         OnItemClick();
     }
 }
