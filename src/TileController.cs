@@ -11,7 +11,7 @@ public class TileController : MonoBehaviour
 
     private int itemId;
     private bool goted;
-    private GameObject buildingGO;
+    private GameObject dropItemGO;
     /// <summary>
     /// Id 0 means the tile drops nothing. The flag is reset so a reused tile can be picked up
     /// again.
@@ -26,11 +26,11 @@ public class TileController : MonoBehaviour
         {
             ItemConfig item = ItemManager.Instance.GetItem(itemId);
             var go = Resources.Load<GameObject>(ConstGameData.ITEM_PATH + itemId);
-            buildingGO = Instantiate(go);
-            buildingGO.name = item.itemName;
-            buildingGO.transform.parent = transform;
+            dropItemGO = Instantiate(go);
+            dropItemGO.name = item.itemName;
+            dropItemGO.transform.parent = transform;
             // The item prefab sits one unit above the tile as a child, so it moves with it.
-            buildingGO.transform.localPosition = new Vector3(0, 1f, 0);
+            dropItemGO.transform.localPosition = new Vector3(0, 1f, 0);
         }
     }
 
@@ -46,12 +46,12 @@ public class TileController : MonoBehaviour
         {
             goted = true;
             Debug.Log("获取道具:" + itemId);
-            if (buildingGO != null)
+            if (dropItemGO != null)
             {
-                buildingGO.transform.DOScale(Vector3.zero, 0.3f).SetEase(Ease.OutBounce).onComplete = delegate
+                dropItemGO.transform.DOScale(Vector3.zero, 0.3f).SetEase(Ease.OutBounce).onComplete = delegate
                 {
                     // Hidden rather than destroyed once the shrink finishes.
-                    buildingGO.SetActive(false);
+                    dropItemGO.SetActive(false);
                 };
             }
 

@@ -62,7 +62,7 @@ public class UILevelCompleted : MonoBehaviour
 
         animate();
         isloadingad = false;
-        int type = DropInGameManager.Instance.CanDropBluePrint((Var.getLevel() - 1));
+        int bluePrintId = DropInGameManager.Instance.CanDropBluePrint((Var.getLevel() - 1));
         itemClaims = new List<ItemClaim>();
         int coincount = DropInGameManager.Instance.GetDropCoinCount(Var.getLevel() - 1);
         if (coincount > 0)
@@ -77,9 +77,9 @@ public class UILevelCompleted : MonoBehaviour
             }
         }
 
-        if (type != 0)
+        if (bluePrintId != 0)
         {
-            itemClaims.Add(new ItemClaim { itemId = type, count = 1 });
+            itemClaims.Add(new ItemClaim { itemId = bluePrintId, count = 1 });
         }
 
         Debug.Log($"关卡:{Var.getLevel() - 1}, 获取道具数量:{itemClaims.Count}");

@@ -40,12 +40,12 @@ public class UIMenu : MonoBehaviour
         }
         else
         {
-            var unlockBlock = Var.IsGetNewBluePrint();
-            if (unlockBlock > 0)
+            var newBluePrintId = Var.IsGetNewBluePrint();
+            if (newBluePrintId > 0)
             {
                 Debug.Log("解锁新建筑");
 
-                unlockBuildingTip.Show(unlockBlock);
+                unlockBuildingTip.Show(newBluePrintId);
                 // Cancels auto-start so the unlock tip stays on screen.
                 GameplayController.autoStartNext = false;
             }
