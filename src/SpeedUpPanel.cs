@@ -1,6 +1,6 @@
-using Stores;
-using Stores.Purchasing;
 using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.Store;
 using UnityEngine.UI;
 
 /// <summary>

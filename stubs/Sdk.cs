@@ -36,5 +36,6 @@ public class AndroidTenjin : BaseTenjin { }
 
 namespace Umeng.GA { public enum BonusSource { 视频奖励, 离线收益, 关卡产出, 建筑收益 } }
 namespace Sirenix.OdinInspector { class Placeholder { } }
-namespace Stores.Purchasing { class Placeholder { } }
+namespace UnityEngine.Purchasing { class Placeholder { } }
+namespace UnityEngine.Store { class Placeholder { } }
 namespace CoinPlayerPlugin { class Placeholder { } }
