@@ -118,10 +118,10 @@ public class UIBuildingProgress : MonoBehaviour
 
     Vector2 ConvertWorldToCanvasPoint(Vector3 worldPoint)
     {
-        Vector2 temp = CityManager.Instance.mainCam.WorldToViewportPoint(worldPoint);
+        Vector2 viewportPoint = CityManager.Instance.mainCam.WorldToViewportPoint(worldPoint);
         // Viewport 0..1 scaled to canvas size then centred; on an 800x600 canvas viewport
         // (0.5,0.5) becomes (0,0).
-        return new Vector2(temp.x * _canvasRect.sizeDelta.x , temp.y * _canvasRect.sizeDelta.y) - _uiOffset;
+        return new Vector2(viewportPoint.x * _canvasRect.sizeDelta.x , viewportPoint.y * _canvasRect.sizeDelta.y) - _uiOffset;
     }
 
 
