@@ -33,6 +33,15 @@ public class BuildingData
         rotated = !rotated;
     }
 
+    /// <summary>
+    /// The model's yaw: 0 or 180 when unrotated and -90 or 90 when rotated, depending on
+    /// renderReverse.
+    /// </summary>
+    public int Yaw
+    {
+        get { return rotated ? (renderReverse ? 90 : -90) : (renderReverse ? 180 : 0); }
+    }
+
     public CurrencyComb GetCyclePerSecond()
     {
         BuildingUpgradeConfig u = target.upgradeConfig;

@@ -75,16 +75,7 @@ public class CityManager : MonoBehaviour
         b.modelContainer = mapContainer.transform;
         d.target = b;
         b.Upgrade();
-        float yaw;
-        if (d.rotated)
-        {
-            yaw = d.renderReverse ? 90 : -90;
-        }
-        else
-        {
-            yaw = d.renderReverse ? 180 : 0;
-        }
-        go.transform.localEulerAngles = new Vector3(0, yaw, 0);
+        go.transform.localEulerAngles = new Vector3(0, d.Yaw, 0);
         SetPos(go, b.modelContainer, d.startNode, d);
         return b;
     }

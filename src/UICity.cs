@@ -201,9 +201,7 @@ public class UICity : MonoBehaviour
             return;
         }
         popBuildItemMenu.OnHide();
-        // The target yaw is 0 or 180 when unrotated and -90 or 90 when rotated, depending on
-        // renderReverse.
-        int rotateY = _target.data.rotated ? (_target.data.renderReverse ? 90 : -90) : (_target.data.renderReverse ? 180 : 0);
+        int rotateY = _target.data.Yaw;
         Vector3 toEulerAngle = new Vector3(_target.transform.localEulerAngles.x,
             rotateY, _target.transform.localEulerAngles.z);
         _target.transform.DOLocalRotate(toEulerAngle, 0.3f);
